@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// Returns the object to its pool once every child system has finished and holds no particles.
+/// </summary>
+public class DestroyOnParticlesDone : MonoBehaviour {
+
+    private string prefab;
+    private ParticleSystem[] systems;
+
+    /// <summary>
+    /// Must be called before the first Update.
+    /// </summary>
+    public void Initialize(string aPrefab) {
+       
+        prefab = aPrefab;
+        systems = gameObject.GetComponentsInChildren<ParticleSystem>(true);
+        foreach (ParticleSystem system in systems) {
+            // Looping is turned off so the systems can actually finish.
+            system.loop = false;
+        }
+    }
+
+    void Update() {
+        bool alive = true;
+        foreach (ParticleSystem system in systems) {
+            if (system.IsAlive() || system.particleCount > 0) {
+                alive = false;
+                break;
+            }
+        }
+
+        if (alive) {
+            PoolManager.ReturnObjectToPool(prefab, this.gameObject);
+        }
+    }
+}

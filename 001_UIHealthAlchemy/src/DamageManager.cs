@@ -72,7 +72,7 @@ public static class DamageManager
     {
         VehicleChanger vehicle = target.GetComponent<VehicleChanger>();
         if (vehicle)
-            vehicle.ActivateRigidbody(firstPerson: false);
+            vehicle.ActivateRigidbody(false);
     }
 
     public static void BlowOff(Transform target, Vector3 direction)

@@ -13,7 +13,8 @@ public enum EmotionType {
     Question,
     Exusse,
     Music,
-    Love
+    Love,
+    Trouble
 }
 
 [CreateAssetMenu]

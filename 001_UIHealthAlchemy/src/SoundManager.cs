@@ -185,7 +185,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
         PlaySound(clip, pitch, pos);
     }
 
-    public static void PlaySound_PitchRandom(int index, float randomPercent, Vector3 pos = default(Vector3))
+    public static void PlaySound_PitchRandom(int index, float randomPercent = 10f, Vector3 pos = default(Vector3))
     {
         float pitch = 1f + UnityEngine.Random.Range(-randomPercent / 100f, randomPercent / 100f);
 

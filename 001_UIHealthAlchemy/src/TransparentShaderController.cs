@@ -16,9 +16,9 @@ public class TransparentShaderController : UpdateFromEx
         camTransform = Camera.main.transform;
     }
 
-    private void OnDisable()
+    public override void OnDisable()
     {
-        
+        base.OnDisable();
     }
 
     public override void UpdateMe()

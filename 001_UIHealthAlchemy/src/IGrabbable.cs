@@ -1,0 +1,8 @@
+/// <summary>
+/// Something the deer can hold: equipment and feed.
+/// </summary>
+public interface IGrabbable
+{
+    void OnEquip();
+    void OnUnequip();
+}

@@ -1,0 +1,9 @@
+// The developer's namespace; the enums used only by files that import it live here.
+namespace LorleRel
+{
+    /// <summary>Parked city vehicle; indexes VehicleManager.CityVehicleList.</summary>
+    public enum CityVehicleType { Car, Cow }
+
+    /// <summary>What a floor switch key calls.</summary>
+    public enum SwitchKeyType { Robo }
+}

@@ -1,0 +1,38 @@
+// Stand-in for the Farland Skies - Low Poly asset (Borodar.FarlandSkies.LowPoly): the day cycle's progress
+// and pause flag.
+using UnityEngine;
+
+namespace Borodar.FarlandSkies.LowPoly
+{
+    public class SkyboxCycleManager : MonoBehaviour
+    {
+        private static SkyboxCycleManager instance;
+
+        public static SkyboxCycleManager Instance
+        {
+            get
+            {
+                if (!instance)
+                {
+                    instance = FindObjectOfType<SkyboxCycleManager>();
+                }
+                if (!instance)
+                {
+                    instance = new GameObject("SkyboxCycleManager").AddComponent<SkyboxCycleManager>();
+                }
+                return instance;
+            }
+        }
+
+        public float CycleProgress { get; set; }
+        public bool Paused { get; set; }
+    }
+}
+
+namespace Borodar.FarlandSkies.Core.Helpers
+{
+    // The namespace is only imported by the scripts.
+    internal static class NamespacePlaceholder
+    {
+    }
+}

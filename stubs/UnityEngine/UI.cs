@@ -1,0 +1,115 @@
+// Stand-in for part of the Unity engine: UnityEngine.UI (Graphic, Image, Text, Selectable, Button,
+// Slider, Toggle, Navigation). Nothing is drawn or laid out; the widgets keep their values.
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public abstract partial class Graphic : UIBehaviour
+    {
+        private static Material s_DefaultMaterial;
+        private Material m_Material;
+
+        public Color color { get; set; } = Color.white;
+
+        // With no material of its own, a graphic shows the one default UI material all graphics share.
+        public virtual Material material
+        {
+            get
+            {
+                if (m_Material != null) return m_Material;
+                if (s_DefaultMaterial == null) s_DefaultMaterial = new Material(Shader.Find("UI/Default")) { name = "Default UI Material" };
+                return s_DefaultMaterial;
+            }
+            set => m_Material = value;
+        }
+
+        public RectTransform rectTransform => transform as RectTransform;
+    }
+
+    public abstract partial class MaskableGraphic : Graphic { }
+
+    public partial class Image : MaskableGraphic
+    {
+        private float m_FillAmount = 1f;
+
+        public Sprite sprite { get; set; }
+        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
+    }
+
+    public partial class Text : MaskableGraphic
+    {
+        public virtual string text { get; set; } = "";
+    }
+
+    public partial struct Navigation
+    {
+        public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+
+        public Mode mode { get; set; }
+    }
+
+    public partial class Selectable : UIBehaviour
+    {
+        public Navigation navigation { get; set; } = new Navigation { mode = Navigation.Mode.Automatic };
+
+        public virtual void Select()
+        {
+            if (EventSystem.current == null) return;
+            EventSystem.current.SetSelectedGameObject(gameObject);
+        }
+    }
+
+    public partial class Button : Selectable
+    {
+        public partial class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+    }
+
+    public partial class Slider : Selectable
+    {
+        public partial class SliderEvent : UnityEvent<float> { }
+
+        private float m_MinValue;
+        private float m_MaxValue = 1f;
+        private float m_Value;
+
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+
+        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
+        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
+
+        // Clamped to minValue..maxValue; listeners hear only real changes.
+        public virtual float value { get => m_Value; set => Set(value); }
+
+        private void Set(float input)
+        {
+            float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            if (m_Value == newValue) return;
+            m_Value = newValue;
+            onValueChanged.Invoke(newValue);
+        }
+    }
+
+    public partial class Toggle : Selectable
+    {
+        public partial class ToggleEvent : UnityEvent<bool> { }
+
+        private bool m_IsOn;
+
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+
+        public bool isOn
+        {
+            get => m_IsOn;
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+}

@@ -57,6 +57,15 @@ public static class CityScene
                 ScriptableObject.CreateInstance<DHumanBehaviour>().OnStateEnter(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
             }
         }
+
+        /// <summary>
+        /// Plays the event of the deer's attack animation, also left to the host: the attack's
+        /// DHitCollider is switched on afresh, which forgets whom it hit, so each attack can hit again.
+        /// </summary>
+        public void PlayAttackEvent()
+        {
+            Deer.GetComponentInChildren<DHitCollider>().Enable();
+        }
     }
 
     static List<GameObject> roots;

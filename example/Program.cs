@@ -41,6 +41,10 @@ public static class Program
             {
                 Hold(name, true);
             }
+            if (names.Contains("Attack") && !held.Contains("Attack"))
+            {
+                scene.PlayAttackEvent();
+            }
             held = names;
             EngineHost.Step(FramesPerLine);
             scene.ReturnHumanToIdle();

@@ -13,7 +13,7 @@ public abstract class HostTest : IDisposable
 {
     protected HostTest()
     {
-        ES3.SavePath = Path.Combine(Path.GetTempPath(), "deer-tests.es3");
+        ES3.SavePath = Path.Combine(Path.GetTempPath(), "deer-tests-" + Environment.ProcessId + ".es3");
         ES3.DeleteFile();
         EngineHost.Reset();
     }

@@ -1,20 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Melee attacker: the animation's hit event turns its attack volume on and the end of the attack
-/// state turns it off.
+/// Melee attacker: the end of the attack state turns its attack volume off.
 /// </summary>
 public class Fighter : MonoBehaviour
 {
     [SerializeField] private HitCollider hitCollider;
-
-    /// <summary>
-    /// Called by an animation event at the moment of the hit.
-    /// </summary>
-    public void OnHitEvent()
-    {
-        hitCollider.Enable();
-    }
 
     public void OnHitEventEnd()
     {

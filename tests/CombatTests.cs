@@ -1,0 +1,186 @@
+using System;
+using DG.Tweening;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Combat jobs that need no deer: pushes, prop damage, hit effects, pools and projectiles, the auto-fire prop.
+/// </summary>
+public class CombatTests : HostTest
+{
+    // A prefab: an active object kept under an inactive holder, so it runs nothing itself.
+    internal static GameObject Prefab(string name, params Type[] components)
+    {
+        GameObject holder = new GameObject("Prefab holder");
+        holder.SetActive(false);
+        GameObject prefab = new GameObject(name, components);
+        prefab.transform.SetParent(holder.transform);
+        return prefab;
+    }
+
+    internal static T Box<T>(Vector3 position) where T : Component
+    {
+        GameObject go = new GameObject(typeof(T).Name, typeof(BoxCollider));
+        go.transform.position = position;
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+
+    internal static void NoErrors() => Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+
+    internal static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True((expected - actual).magnitude < 1e-3f, expected + " expected, got " + actual);
+    }
+
+    [Fact]
+    public void AttackForcePushesWhatEntersOutwardAndUp()
+    {
+        AttackForce force = Box<AttackForce>(Vector3.zero);
+        force.GetComponent<Collider>().isTrigger = true;
+        force._forceHeight = 0.5f;
+        force._forcePower = 10f;
+        force._torquePower = 3f;
+        Rigidbody side = Box<Rigidbody>(new Vector3(0.9f, -0.3f, 0f));
+        Rigidbody above = Box<Rigidbody>(new Vector3(0f, 0.9f, 0f));
+        side.useGravity = above.useGravity = false;
+
+        EngineHost.Step(5);
+
+        Near(new Vector3(10f, 5f, 0f), side.velocity);
+        Assert.True(side.angularVelocity.x > 0f);
+        // Same XZ: the flat direction is zero, only the lift pushes.
+        Near(new Vector3(0f, 5f, 0f), above.velocity);
+        NoErrors();
+    }
+
+    [Fact]
+    public void DeerDamageHitsAHealthBarPropOncePerIntervalUntilItIsGone()
+    {
+        ObjectHasHealthBar prop = Box<ObjectHasHealthBar>(Vector3.zero);
+        EngineHost.Step(60);
+
+        Assert.True(DamageManager.DamageFromDeer(prop.transform, 30f, 0.5f, false));
+        DamageManager.DamageFromDeer(prop.transform, 30f, 0.5f, false);
+        Assert.Equal(70f, prop.HP);
+        EngineHost.Step(31);
+        DamageManager.DamageFromDeer(prop.transform, 80f, 0.5f, false);
+        Assert.Equal(0f, prop.HP);
+        Assert.False(DamageManager.DamageFromDeer(prop.transform, 80f, 0f, false));
+        EngineHost.Step();
+
+        Assert.True(prop == null);
+    }
+
+    [Fact]
+    public void HitEffectManagerPlaysPooledParticlesForTheirLength()
+    {
+        GameObject go = new GameObject("Hit effects");
+        go.SetActive(false);
+        HitEffectManager manager = go.AddComponent<HitEffectManager>();
+        manager.particlePrefab = Prefab("Hit", typeof(ParticleSystem));
+        EngineHost.SetField(manager, "objectPoolLength", 2);
+        go.SetActive(true);
+        EngineHost.Step();
+
+        HitEffectManager.PlayEffect(Vector3.one);
+        HitEffectManager.PlayEffect(Vector3.one);
+        HitEffectManager.PlayEffect(Vector3.one);
+        Transform first = go.transform.GetChild(0);
+        Assert.True(first.gameObject.activeSelf && go.transform.GetChild(1).gameObject.activeSelf);
+        Assert.Equal(Vector3.one, first.position);
+        Assert.True(first.GetComponent<ParticleSystem>().isPlaying);
+
+        EngineHost.Step(13);
+        Assert.False(first.gameObject.activeSelf);
+
+        EngineHost.SetField(manager, "noEffect", true);
+        HitEffectManager.PlayEffect(Vector3.one);
+        Assert.False(first.gameObject.activeSelf);
+    }
+
+    // The pools and projectile managers, as DeeeerManager.Awake starts them, and a bullet of 1 unit per frame.
+    static GameObject Bullets(GunType gunType, string impact = "None")
+    {
+        PoolManager.Initialize();
+        ProjectileManager.Initialize();
+        ImpactManager.Initialize();
+        GameObject bullet = Prefab("Bullet", typeof(DefaultBullet));
+        EngineHost.SetField(bullet.GetComponent<DefaultBullet>(), "speed", 60f);
+        EngineHost.SetField(bullet.GetComponent<DefaultBullet>(), "impact", new ImpactData { prefab = impact });
+        EngineHost.SetResource("Projectiles/" + gunType, bullet);
+        return bullet;
+    }
+
+    [Fact]
+    public void ProjectileFliesToItsEndAndIsReusedFromThePool()
+    {
+        Bullets(GunType.Rpg);
+        ProjectileManager.AddProjectile(DAttackType.Normal, GunType.Rpg, Vector3.zero, new Vector3(0f, 0f, 3.5f));
+        Projectile shot = Object.FindObjectOfType<Projectile>();
+        EngineHost.Step();
+        Near(new Vector3(0f, 0f, 1f), shot.transform.position);
+
+        EngineHost.Step(3);
+        Assert.False(shot.gameObject.activeSelf);
+
+        ProjectileManager.AddProjectile(DAttackType.Normal, GunType.Rpg, Vector3.one, Vector3.zero);
+        Assert.True(shot.gameObject.activeSelf);
+        Near(Vector3.one, shot.transform.position);
+        PoolData pool = Object.FindObjectOfType<PoolVisualizer>().allPoolData[0];
+        Assert.Equal(("Projectiles/Rpg", 1, 0), (pool.prefab, pool.createdCount, pool.pooledObjects.Count));
+        NoErrors();
+    }
+
+    [Fact]
+    public void EnemyShotPassesTriggersPushesWhatItHitsAndSpawnsAPooledImpact()
+    {
+        Bullets(GunType.AK47, impact: "Impacts/Spark");
+        GameObject spark = Prefab("Spark");
+        ParticleSystem sparkParticles = spark.AddComponent<ParticleSystem>();
+        sparkParticles.duration = 0.1f;
+        EngineHost.SetResource("Impacts/Spark", spark);
+        Box<BoxCollider>(new Vector3(0f, 0f, 2f)).isTrigger = true;
+        Rigidbody crate = Box<Rigidbody>(new Vector3(0f, 0f, 5f));
+        crate.useGravity = false;
+
+        ProjectileManager.AddProjectile(new EnemyAttack(), GunType.AK47, Vector3.zero, new Vector3(0f, 0f, 10f));
+        EngineHost.Step(7);
+
+        Near(new Vector3(0f, 0f, 1f), crate.velocity);
+        Assert.True(Object.FindObjectOfType<Projectile>() == null);
+        DestroyOnParticlesDone impact = Object.FindObjectOfType<DestroyOnParticlesDone>();
+        Near(new Vector3(0f, 0f, 4.5f), impact.transform.position);
+        Assert.False(impact.GetComponent<ParticleSystem>().loop);
+
+        EngineHost.Step(7);
+        Assert.False(impact.gameObject.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
+    public void WeaponAttackFiresEveryHalfToOnePointFourSeconds()
+    {
+        GameObject go = new GameObject("Cannon");
+        go.SetActive(false);
+        WeaponAttack weapon = go.AddComponent<WeaponAttack>();
+        ParticleSystem particle = go.AddComponent<ParticleSystem>();
+        AudioSource sound = go.AddComponent<AudioSource>();
+        Rigidbody body = go.AddComponent<Rigidbody>();
+        body.useGravity = false;
+        EngineHost.SetField(weapon, "fireParticle", particle);
+        EngineHost.SetField(weapon, "fireSFX", sound);
+        EngineHost.SetField(weapon, "bodyRig", body);
+        EngineHost.SetField(weapon, "powerReat", 50f);
+        EngineHost.SetField(weapon, "dOTweenAnimation", go.AddComponent<DOTweenAnimation>());
+        go.SetActive(true);
+
+        EngineHost.Step(29);
+        Assert.False(sound.isPlaying);
+        EngineHost.Step(61);
+
+        Assert.True(sound.isPlaying && particle.isPlaying);
+        Assert.True(body.velocity.z < 0f && body.velocity.x == 0f);
+        NoErrors();
+    }
+}

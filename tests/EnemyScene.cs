@@ -1,0 +1,59 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The example's city for the enemy and disaster tests, and what they add to it. City data: Car_Panda
+/// is police with Durability 1, Rabbit has 0.5; levels E..B start at 8, 12, 16, 20 h and need 10/30/60/100
+/// thrill; police cutscenes last 1.5 s; two spawn points at x 10 and -10.
+/// </summary>
+static class EnemyScene
+{
+    /// <summary>The city past the tutorial; by default after the opening cutscene and a second and a half of play.</summary>
+    public static CityScene.Parts City(int frames = 180)
+    {
+        ES3.Save(SaveKeyUtility.TutorialDone, true);
+        CityScene.Parts city = CityScene.Build();
+        EngineHost.Step(frames);
+        return city;
+    }
+
+    /// <summary>An object with the component, its fields set by setup before it wakes.</summary>
+    public static T Make<T>(string name, Action<T> setup = null, Transform parent = null) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.SetActive(false);
+        T c = go.GetComponent<T>() ?? go.AddComponent<T>();
+        setup?.Invoke(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    /// <summary>An enemy of the type whose hitbox part has the given durability.</summary>
+    public static EnemyHitBox Enemy(EnemyType type, float partDurability = 1, Vector3 position = default)
+    {
+        var enemy = Make<EnemyController>("Enemy", e =>
+        {
+            e.enemyType = type;
+            e.transform.position = position;
+            EngineHost.SetField(e, "animator", e.gameObject.AddComponent<Animator>());
+        });
+        return Make<EnemyHitBox>("HitBox", h =>
+        {
+            h.gameObject.AddComponent<BoxCollider>();
+            EngineHost.SetField(h, "Durability", partDurability);
+        }, enemy.transform);
+    }
+
+    /// <summary>What the code prints while the action runs.</summary>
+    public static string Log(Action action)
+    {
+        var old = Console.Out;
+        var w = new System.IO.StringWriter();
+        Console.SetOut(w);
+        try { action(); } finally { Console.SetOut(old); }
+        return w.ToString();
+    }
+
+    public static void NoErrors() => Xunit.Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+}

@@ -12,18 +12,12 @@ public class ChainSaw_Controller : MonoBehaviour
     public void Enable()
     {
         bladeCollider.Enable();
-        if (engineSound)
-        {
-            engineSound.Play();
-        }
+        engineSound.Play();
     }
 
     public void Disable()
     {
         bladeCollider.Disable();
-        if (engineSound)
-        {
-            engineSound.Stop();
-        }
+        engineSound.Stop();
     }
 }

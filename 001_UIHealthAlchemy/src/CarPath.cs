@@ -29,7 +29,7 @@ public class CarPath : UpdateFromEx
 
         if (toTarget.magnitude <= step)
         {
-            // Arrived: a random neighbour of this point that is not the one just left.
+            // Arrived: a random neighbour of this point, if it can, not the one just left.
             transform.position = target;
             WayPoint arrived = nextPoint;
             nextPoint = arrived.GetNext(previousPoint);

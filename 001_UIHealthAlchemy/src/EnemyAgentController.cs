@@ -10,7 +10,6 @@ public class EnemyAgentController : AgentController
 {
     [SerializeField] private float patrolRadius = 10f;
     [SerializeField] private float dialogueTime = 3f;
-    [SerializeField] private Animator animator;
 
     private AgentMode agentMode = AgentMode.Patrol;
     private float dialogueEndTime;
@@ -34,13 +33,8 @@ public class EnemyAgentController : AgentController
                 case AgentMode.Patrol:
                     IsFriend = false;
                     break;
-                case AgentMode.Dialogue_Greet:
+                default:
                     dialogueEndTime = Time.time + dialogueTime;
-                    if (animator) animator.SetTrigger("Greet");
-                    break;
-                case AgentMode.Dialogue_Dance:
-                    dialogueEndTime = Time.time + dialogueTime;
-                    if (animator) animator.SetTrigger("Dance");
                     break;
             }
         }
@@ -56,7 +50,7 @@ public class EnemyAgentController : AgentController
 
     void Update()
     {
-        if (!agent || !agent.isOnNavMesh)
+        if (!agent.isOnNavMesh)
         {
             return;
         }

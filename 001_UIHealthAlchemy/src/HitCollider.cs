@@ -5,26 +5,13 @@ using UnityEngine;
 /// </summary>
 public class HitCollider : MonoBehaviour
 {
-    private Collider _hitCollider;
-    private Collider hitCollider
-    {
-        get
-        {
-            if (!_hitCollider)
-            {
-                _hitCollider = GetComponent<Collider>();
-            }
-            return _hitCollider;
-        }
-    }
-
     public virtual void Enable()
     {
-        hitCollider.enabled = true;
+        GetComponent<Collider>().enabled = true;
     }
 
     public virtual void Disable()
     {
-        hitCollider.enabled = false;
+        GetComponent<Collider>().enabled = false;
     }
 }

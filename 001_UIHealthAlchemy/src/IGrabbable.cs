@@ -3,6 +3,4 @@
 /// </summary>
 public interface IGrabbable
 {
-    void OnEquip();
-    void OnUnequip();
 }

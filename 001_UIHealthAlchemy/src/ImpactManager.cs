@@ -26,8 +26,8 @@ public static class ImpactManager
             if (!done)
             {
                 done = obj.AddComponent<DestroyOnParticlesDone>();
-                done.Initialize(impactData.prefab);
             }
+            done.Initialize(impactData.prefab);
             foreach (ParticleSystem system in obj.GetComponentsInChildren<ParticleSystem>())
             {
                 system.Play();

@@ -9,45 +9,24 @@ public class NPCRoot : MonoBehaviour
 {
     public Transform head;
     public float life = 100;
-    [SerializeField] private float maxLife = 100;
     public NPCType npcType;
 
-    private Animator _animator;
     public Animator Animator
     {
-        get
-        {
-            if (!_animator)
-            {
-                _animator = GetComponentInChildren<Animator>();
-            }
-            return _animator;
-        }
+        get { return GetComponentInChildren<Animator>(); }
     }
 
-    private PuppetMaster _puppetMaster;
     public PuppetMaster PuppetMaster
     {
-        get
-        {
-            if (!_puppetMaster)
-            {
-                _puppetMaster = GetComponentInChildren<PuppetMaster>();
-            }
-            return _puppetMaster;
-        }
+        get { return GetComponentInChildren<PuppetMaster>(); }
     }
 
     /// <summary>
-    /// A negative damage heals, up to maxLife. A dead NPC is not affected.
+    /// A negative damage heals.
     /// </summary>
     public void Damage(float damage)
     {
-        if (life <= 0)
-        {
-            return;
-        }
-        life = Mathf.Min(life - damage, maxLife);
+        life -= damage;
         if (life <= 0)
         {
             life = 0;

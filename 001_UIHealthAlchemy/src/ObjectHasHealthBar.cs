@@ -22,6 +22,7 @@ public class ObjectHasHealthBar : MonoBehaviour
             HP = 0;
         }
 
+        // The health bar shows only in scenes that have a HealthBarManager.
         if (HealthBarManager.Instance)
         {
             HealthBarManager.DisplayHealthBar(gameObject, (int)HP, damage);

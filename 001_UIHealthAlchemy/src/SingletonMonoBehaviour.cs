@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Scene singleton; Instance is null when the scene holds none, and a later copy removes itself.
+/// Scene singleton; Instance is null when the scene holds none, and the first copy stays Instance.
 /// </summary>
 public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
 {
@@ -25,12 +25,6 @@ public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
         if (!_instance)
         {
             _instance = this as T;
-        }
-        else if (this != _instance)
-        {
-            // Only the component goes; the rest of its GameObject stays.
-            Debug.Log(typeof(T) + " is duplicated");
-            Destroy(this);
         }
     }
 }

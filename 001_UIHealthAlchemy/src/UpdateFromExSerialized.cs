@@ -1,16 +1,17 @@
 using Sirenix.OdinInspector;
 
 /// <summary>
-/// Odin-serialized twin of UpdateFromEx, driven the same way by UpdateManager.
+/// Odin-serialized twin of UpdateFromEx, driven the same way by UpdateManager; its subclasses use
+/// only UpdateMe.
 /// </summary>
 public class UpdateFromExSerialized : SerializedMonoBehaviour, IUpdateFromEx
 {
-    public virtual void OnEnable()
+    void OnEnable()
     {
         UpdateManager.Add(this);
     }
 
-    public virtual void OnDisable()
+    void OnDisable()
     {
         UpdateManager.Remove(this);
     }
@@ -18,9 +19,9 @@ public class UpdateFromExSerialized : SerializedMonoBehaviour, IUpdateFromEx
     public virtual void UpdateMe()
     { }
 
-    public virtual void FixedUpdateMe()
+    void IUpdateFromEx.FixedUpdateMe()
     { }
 
-    public virtual void LateUpdateMe()
+    void IUpdateFromEx.LateUpdateMe()
     { }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 /// <summary>
@@ -69,24 +68,10 @@ public class UpdateManager : InstantiateSingletonMonoBehaviour<UpdateManager>
 
     private void Run(Action<IUpdateFromEx> hook)
     {
-        // By index, so targets may be enabled or disabled by the hooks. As with Unity's own
-        // messages, one target's exception does not stop the others; the first is rethrown at
-        // the end.
-        Exception error = null;
+        // By index, so targets may be enabled or disabled by the hooks.
         for (current = 0; current < targets.Count; current++)
         {
-            try
-            {
-                hook(targets[current]);
-            }
-            catch (Exception e)
-            {
-                error = error ?? e;
-            }
-        }
-        if (error != null)
-        {
-            ExceptionDispatchInfo.Capture(error).Throw();
+            hook(targets[current]);
         }
     }
 }

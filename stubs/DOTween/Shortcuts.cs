@@ -63,22 +63,22 @@ namespace DG.Tweening
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
             DOTween.Make(target, () => target.position, v => target.position = v, DOTween.Lerp, endValue, duration);
 
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration) =>
             DOTween.Make(target, () => target.position.y, v => { var p = target.position; p.y = v; target.position = p; }, DOTween.Lerp, endValue, duration);
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration) =>
             DOTween.Make(target, () => target.localPosition, v => target.localPosition = v, DOTween.Lerp, endValue, duration);
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration) =>
             DOTween.Make(target, () => target.localPosition.y, v => { var p = target.localPosition; p.y = v; target.localPosition = p; }, DOTween.Lerp, endValue, duration);
 
-        public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration, bool snapping = false) =>
+        public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration) =>
             DOTween.Make(target, () => target.localPosition.z, v => { var p = target.localPosition; p.z = v; target.localPosition = p; }, DOTween.Lerp, endValue, duration);
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
             DOTween.Make(target, () => target.rotation, v => target.rotation = v, DOTween.Lerp, Quaternion.Euler(endValue), duration);
 
-        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration) =>
             DOTween.Make(target, () => target.localRotation, v => target.localRotation = v, DOTween.Lerp, Quaternion.Euler(endValue), duration);
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) =>
@@ -116,11 +116,8 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween
-        {
-            t.ease = ease;
-            return t;
-        }
+        // Every Ease eases as OutQuad (Tween.Eased).
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween => t;
 
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
         {
@@ -141,11 +138,8 @@ namespace DG.Tweening
             Tween.running.Remove(t);
         }
 
-        public static T Play<T>(this T t) where T : Tween
-        {
-            t.playing = true;
-            return t;
-        }
+        // Tweens play from the start, as with DOTween's default autoPlay.
+        public static T Play<T>(this T t) where T : Tween => t;
     }
 
     // DOTween Pro's inspector-configured tween component (only the kinds below). DORestart rewinds to the

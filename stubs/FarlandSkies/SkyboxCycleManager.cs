@@ -31,8 +31,6 @@ namespace Borodar.FarlandSkies.LowPoly
 
 namespace Borodar.FarlandSkies.Core.Helpers
 {
-    // The namespace is only imported by the scripts.
-    internal static class NamespacePlaceholder
-    {
-    }
+    // Only imported by the scripts; a namespace exists for them only while it holds a type.
+    internal static class NamespaceMarker { }
 }

@@ -11,7 +11,7 @@ namespace I2.Loc
 
         public static string CurrentLanguage { get; set; } = "English";
 
-        public static bool HasLanguage(string Language, bool AllowDiscartingRegion = true, bool Initialize = true, bool SkipDisabled = true) =>
+        public static bool HasLanguage(string Language, bool AllowDiscartingRegion, bool Initialize) =>
             languages.Contains(Language);
     }
 

@@ -57,8 +57,6 @@ namespace MalbersAnimations.Utilities
 
 namespace MalbersAnimations.Controller
 {
-    // The namespace is only imported by the scripts.
-    internal static class NamespacePlaceholder
-    {
-    }
+    // Only imported by the scripts; a namespace exists for them only while it holds a type.
+    internal static class NamespaceMarker { }
 }

@@ -7,7 +7,7 @@ namespace Sirenix.OdinInspector
 {
     public partial class BoxGroupAttribute : Attribute
     {
-        public BoxGroupAttribute(string group, bool showLabel = true, bool centerLabel = false, float order = 0) { }
+        public BoxGroupAttribute(string group, bool centerLabel = false) { }
     }
 
     public partial class ButtonAttribute : Attribute
@@ -28,7 +28,7 @@ namespace Sirenix.OdinInspector
 
     public partial class HorizontalGroupAttribute : Attribute
     {
-        public HorizontalGroupAttribute(string group, float width = 0, int marginLeft = 0, int marginRight = 0, float order = 0) { }
+        public HorizontalGroupAttribute(string group) { }
     }
 
     public partial class LabelTextAttribute : Attribute

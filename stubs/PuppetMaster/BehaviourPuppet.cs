@@ -7,9 +7,7 @@ namespace RootMotion.Dynamics
     {
         public enum State
         {
-            Puppet,
-            Unpinned,
-            GetUp
+            Puppet
         }
 
         [SerializeField] private State _state;

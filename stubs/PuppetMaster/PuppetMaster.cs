@@ -9,8 +9,7 @@ namespace RootMotion.Dynamics
         public enum State
         {
             Alive,
-            Dead,
-            Frozen
+            Dead
         }
 
         public enum Mode

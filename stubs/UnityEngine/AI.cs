@@ -5,15 +5,13 @@ namespace UnityEngine.AI
     public partial struct NavMeshHit
     {
         public Vector3 position { get; set; }
-        public float distance { get; set; }
-        public bool hit { get; set; }
     }
 
     public static partial class NavMesh
     {
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit { position = sourcePosition, hit = true };
+            hit = new NavMeshHit { position = sourcePosition };
             return true;
         }
     }
@@ -45,8 +43,6 @@ namespace UnityEngine.AI
         }
 
         private Vector3 Position => m_UpdatePosition ? transform.position : m_NextPosition;
-
-        public float remainingDistance => hasPath ? Vector3.Distance(Position, destination) : 0f;
 
         public bool SetDestination(Vector3 target)
         {

@@ -1,6 +1,6 @@
 // Stand-in for part of the Unity engine: Animator, AnimatorStateInfo and StateMachineBehaviour.
 // There is no controller: the Animator keeps its parameters and the state last played. Triggers are
-// kept as bools until reset, as no transition consumes them.
+// kept as bools, as no transition consumes them.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -19,7 +19,6 @@ namespace UnityEngine
         public void SetInteger(string name, int value) => m_Ints[name] = value;
         public int GetInteger(string name) => m_Ints.TryGetValue(name, out var v) ? v : 0;
         public void SetTrigger(string name) => m_Bools[name] = true;
-        public void ResetTrigger(string name) => m_Bools[name] = false;
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {

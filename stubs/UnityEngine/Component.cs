@@ -13,20 +13,13 @@ namespace UnityEngine
         public string tag { get => gameObjectValue.tag; set => gameObjectValue.tag = value; }
 
         public bool CompareTag(string tag) => gameObjectValue.CompareTag(tag);
-        public Component GetComponent(Type type) => gameObjectValue.GetComponent(type);
         public T GetComponent<T>() => gameObjectValue.GetComponent<T>();
-        public T[] GetComponents<T>() => gameObjectValue.GetComponents<T>();
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => gameObjectValue.GetComponentInChildren(type, includeInactive);
         public T GetComponentInChildren<T>() => gameObjectValue.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => gameObjectValue.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => gameObjectValue.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObjectValue.GetComponentsInChildren<T>(includeInactive);
-        public Component GetComponentInParent(Type type) => gameObjectValue.GetComponentInParent(type);
         public T GetComponentInParent<T>() => gameObjectValue.GetComponentInParent<T>();
 
         public void SendMessage(string methodName) => gameObjectValue.SendMessage(methodName);
-        public void SendMessage(string methodName, SendMessageOptions options) => gameObjectValue.SendMessage(methodName, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObjectValue.SendMessage(methodName, value, options);
     }
 
     public partial class Behaviour : Component
@@ -40,8 +33,6 @@ namespace UnityEngine
             get => isEnabled;
             set { isEnabled = value; Refresh(); }
         }
-
-        public bool isActiveAndEnabled => live;
 
         // Runs Awake, OnEnable or OnDisable as the object's activity and the enabled flag now require.
         internal void Refresh()
@@ -78,17 +69,6 @@ namespace UnityEngine
             EngineHost.coroutines.Add(co);
             co.Step();
             return co;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.done = true;
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in EngineHost.coroutines)
-                if (ReferenceEquals(co.owner, this) && co.routine == routine) co.done = true;
         }
 
         public void StopAllCoroutines()

@@ -10,7 +10,6 @@ namespace UnityEngine
     public sealed partial class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator routine;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         object wait;
@@ -20,7 +19,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            this.routine = routine;
             stack.Push(routine);
         }
 
@@ -97,16 +95,8 @@ namespace UnityEngine
         public override bool keepWaiting => predicate();
     }
 
-    public sealed partial class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-
     public partial class AsyncOperation : YieldInstruction
     {
         public bool isDone => true;
-        public float progress => 1f;
     }
 }

@@ -4,24 +4,7 @@ namespace UnityEngine.EventSystems
 {
     public abstract partial class UIBehaviour : MonoBehaviour { }
 
-    public partial class EventSystem : UIBehaviour
-    {
-        public static EventSystem current { get; set; }
-
-        public GameObject currentSelectedGameObject { get; private set; }
-
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
-
-        private void OnEnable()
-        {
-            if (current == null) current = this;
-        }
-
-        private void OnDisable()
-        {
-            if (current == this) current = null;
-        }
-    }
+    public partial class EventSystem : UIBehaviour { }
 
     public abstract partial class BaseInputModule : UIBehaviour { }
 
@@ -46,13 +29,7 @@ namespace UnityEngine.EventSystems
 
     public abstract partial class AbstractEventData { }
 
-    public partial class BaseEventData : AbstractEventData
-    {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
+    public partial class BaseEventData : AbstractEventData { }
 
-    public partial class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-    }
+    public partial class PointerEventData : BaseEventData { }
 }

@@ -13,17 +13,14 @@ namespace UnityEngine.Events
     public abstract partial class UnityEventBase
     {
         protected readonly List<Delegate> m_Calls = new List<Delegate>();
-
-        public void RemoveAllListeners() => m_Calls.Clear();
     }
 
     [Serializable]
     public partial class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
 
-        // A copy is walked, so listeners may add or remove listeners while being called.
+        // A copy is walked, so listeners may add listeners while being called.
         public void Invoke()
         {
             foreach (var call in m_Calls.ToArray()) ((UnityAction)call)();
@@ -34,7 +31,6 @@ namespace UnityEngine.Events
     public partial class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => m_Calls.Remove(call);
 
         public void Invoke(T0 arg0)
         {

@@ -29,7 +29,6 @@ namespace UnityEngine
         }
 
         public Transform transform => transformValue;
-        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public bool activeSelf => activeSelfValue;
@@ -72,8 +71,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c));
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component[] GetComponents(Type type) => components.Where(c => type.IsInstanceOfType(c)).ToArray();
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         IEnumerable<Component> InChildren(bool includeInactive)
         {
@@ -83,10 +80,8 @@ namespace UnityEngine
                 foreach (Component c in child.gameObject.InChildren(includeInactive)) yield return c;
         }
 
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => InChildren(includeInactive).FirstOrDefault(c => type.IsInstanceOfType(c));
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => InChildren(includeInactive).OfType<T>().FirstOrDefault();
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => InChildren(includeInactive).Where(c => type.IsInstanceOfType(c)).ToArray();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => InChildren(includeInactive).OfType<T>().ToArray();
 
@@ -97,14 +92,12 @@ namespace UnityEngine
                     foreach (Component c in t.gameObject.components) yield return c;
         }
 
-        public Component GetComponentInParent(Type type) => InParent().FirstOrDefault(c => type.IsInstanceOfType(c));
         public T GetComponentInParent<T>() => InParent().OfType<T>().FirstOrDefault();
 
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) => EngineHost.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool received = false;

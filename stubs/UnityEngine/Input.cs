@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, A = 97, D = 100, S = 115, W = 119,
+        A = 97, D = 100, S = 115, W = 119,
         UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, F1 = 282
     }
 
@@ -36,7 +36,6 @@ namespace UnityEngine
             public bool Held(T k) => held.Contains(k);
             public bool Down(T k) => down.Contains(k);
             public bool Up(T k) => up.Contains(k);
-            public bool AnyDown => down.Count > 0;
         }
 
         internal static readonly States<KeyCode> keys = new States<KeyCode>();
@@ -49,19 +48,14 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => keys.Held(key);
         public static bool GetKeyDown(KeyCode key) => keys.Down(key);
-        public static bool GetKeyUp(KeyCode key) => keys.Up(key);
         public static bool GetButton(string buttonName) => buttons.Held(buttonName);
         public static bool GetButtonDown(string buttonName) => buttons.Down(buttonName);
         public static bool GetButtonUp(string buttonName) => buttons.Up(buttonName);
-        public static bool GetMouseButton(int button) => mouse.Held(button);
         public static bool GetMouseButtonDown(int button) => mouse.Down(button);
-        public static bool GetMouseButtonUp(int button) => mouse.Up(button);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         public static string[] GetJoystickNames() => (string[])joystickNames.Clone();
 
         public static bool anyKey => keys.held.Count + buttons.held.Count + mouse.held.Count > 0;
-        public static bool anyKeyDown => keys.AnyDown || buttons.AnyDown || mouse.AnyDown;
 
         internal static void NextFrame()
         {

@@ -22,10 +22,8 @@ namespace UnityEngine
             set { if (this is Component c) c.gameObject.name = value; else objectName = value; }
         }
 
-        public int GetInstanceID() => id;
         public override int GetHashCode() => id;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
-        public override string ToString() => name + " (" + GetType().FullName + ")";
 
         static bool Dead(Object o) => o is null || o.destroyed;
         public static implicit operator bool(Object exists) => !Dead(exists);
@@ -56,14 +54,12 @@ namespace UnityEngine
             return EngineHost.components.Where(c => type.IsInstanceOfType(c) && !c.destroyed && c.gameObject.activeInHierarchy).ToArray();
         }
 
-        public static Object Instantiate(Object original) => Clone(original, null, false, null, default);
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null, default);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, default);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => (T)Clone(original, parent, instantiateInWorldSpace, null, default);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, false, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, false, position, rotation);
+        public static Object Instantiate(Object original) => Clone(original, null, null, default);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, default);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, null, default);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, position, rotation);
 
-        static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion rotation)
+        static Object Clone(Object original, Transform parent, Vector3? position, Quaternion rotation)
         {
             if (Dead(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -87,9 +83,9 @@ namespace UnityEngine
                 }
             root.name = src.name + "(Clone)";
             Transform t = root.transform;
-            if (parent != null) t.SetParent(parent, worldStays);
+            if (parent != null) t.SetParent(parent, false);
             if (position != null) t.SetPositionAndRotation(position.Value, rotation);
-            else if (parent == null || worldStays) t.SetPositionAndRotation(src.transform.position, src.transform.rotation);
+            else if (parent == null) t.SetPositionAndRotation(src.transform.position, src.transform.rotation);
             root.SetActive(src.activeSelf);
             return (Object)map[original];
         }

@@ -23,8 +23,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isStopped => !isPlaying && particleCount == 0;
-
         public int particleCount
         {
             get
@@ -48,8 +46,6 @@ namespace UnityEngine
         {
             for (int i = 0; i < count; i++) m_DeathTimes.Add(Time.time + startLifetime);
         }
-
-        public void Clear() => m_DeathTimes.Clear();
 
         public bool IsAlive() => isPlaying || particleCount > 0;
     }

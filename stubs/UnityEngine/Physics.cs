@@ -164,13 +164,11 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public partial struct ContactPoint
     {
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
     }
 
     // What one collider of a touching pair is told about the other.
@@ -178,23 +176,16 @@ namespace UnityEngine
     {
         internal Collision(Collider self, Collider other)
         {
-            collider = other;
             rigidbody = other.attachedRigidbody;
             Rigidbody own = self.attachedRigidbody;
             relativeVelocity = (rigidbody != null ? rigidbody.velocity : Vector3.zero) - (own != null ? own.velocity : Vector3.zero);
 
-            // One contact at the middle of the overlap, its normal along the axis of least overlap, pointing at self.
+            // One contact at the middle of the overlap.
             Bounds a = self.bounds, b = other.bounds;
-            Vector3 lo = Vector3.Max(a.min, b.min), hi = Vector3.Min(a.max, b.max), depth = hi - lo, away = a.center - b.center;
-            Vector3 normal = depth.x <= depth.y && depth.x <= depth.z ? new Vector3(Math.Sign(away.x), 0f, 0f)
-                : depth.y <= depth.z ? new Vector3(0f, Math.Sign(away.y), 0f) : new Vector3(0f, 0f, Math.Sign(away.z));
-            contacts = new[] { new ContactPoint { point = (lo + hi) * 0.5f, normal = normal } };
+            contacts = new[] { new ContactPoint { point = (Vector3.Max(a.min, b.min) + Vector3.Min(a.max, b.max)) * 0.5f } };
         }
 
-        public Collider collider { get; }
         public Rigidbody rigidbody { get; }
-        public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
-        public Transform transform => gameObject.transform;
         public Vector3 relativeVelocity { get; }
         public ContactPoint[] contacts { get; }
     }

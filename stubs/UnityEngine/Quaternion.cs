@@ -1,6 +1,5 @@
 // Stand-in for part of the Unity engine: Quaternion (left-handed, Y up; Euler applies Z, then X, then Y).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -76,7 +75,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
             }
-            set { this = Euler(value); }
         }
 
         private static float Wrap(float degrees)
@@ -155,7 +153,5 @@ namespace UnityEngine
             float mag = (float)Math.Sqrt(Dot(q, q));
             return mag < Mathf.Epsilon ? identity : new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
         }
-
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
     }
 }

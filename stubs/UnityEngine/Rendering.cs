@@ -60,7 +60,6 @@ namespace UnityEngine
                 }
                 return sharedMaterial;
             }
-            set { sharedMaterial = m_Instance = value; }
         }
     }
 

@@ -29,9 +29,8 @@ namespace UnityEngine
         public Vector3 centerOfMass { get; set; }
 
         public Vector3 velocity { get => m_Velocity; set { m_Velocity = value; m_Sleeping = false; } }
-        public Vector3 angularVelocity { get => m_AngularVelocity; set { m_AngularVelocity = value; m_Sleeping = false; } }
+        public Vector3 angularVelocity => m_AngularVelocity;
         public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
         public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z), ForceMode.Force);
@@ -70,7 +69,6 @@ namespace UnityEngine
             m_Acceleration = m_VelocityChange = m_AngularAcceleration = m_AngularVelocityChange = Vector3.zero;
         }
 
-        public void WakeUp() { m_Sleeping = false; }
         public bool IsSleeping() => m_Sleeping;
 
         // One fixed step: gravity and the accumulated forces into the velocity, then the velocity into the transform.

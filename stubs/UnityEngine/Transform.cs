@@ -41,16 +41,9 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = FromTo(Vector3.right, value); }
-        public Vector3 up { get => rotation * Vector3.up; set => rotation = FromTo(Vector3.up, value); }
-
-        static Quaternion FromTo(Vector3 from, Vector3 to)
-        {
-            Vector3 axis = Vector3.Cross(from, to);
-            if (axis.sqrMagnitude > 1e-12f) return Quaternion.AngleAxis(Vector3.Angle(from, to), axis);
-            return Vector3.Dot(from, to) >= 0f ? Quaternion.identity : Quaternion.AngleAxis(180f, Vector3.Cross(from, Vector3.forward).sqrMagnitude > 1e-6f ? Vector3.Cross(from, Vector3.forward) : Vector3.up);
-        }
+        public Vector3 forward => rotation * Vector3.forward;
+        public Vector3 right => rotation * Vector3.right;
+        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 position)
         {
@@ -67,7 +60,6 @@ namespace UnityEngine
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
 
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
 
         public void Translate(Vector3 translation) => position += TransformDirection(translation);
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);

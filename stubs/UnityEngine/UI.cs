@@ -45,7 +45,7 @@ namespace UnityEngine.UI
 
     public partial struct Navigation
     {
-        public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+        public enum Mode { None = 0, Automatic = 3 }
 
         public Mode mode { get; set; }
     }
@@ -54,11 +54,8 @@ namespace UnityEngine.UI
     {
         public Navigation navigation { get; set; } = new Navigation { mode = Navigation.Mode.Automatic };
 
-        public virtual void Select()
-        {
-            if (EventSystem.current == null) return;
-            EventSystem.current.SetSelectedGameObject(gameObject);
-        }
+        // Nothing reads the selection.
+        public virtual void Select() { }
     }
 
     public partial class Button : Selectable
@@ -72,21 +69,19 @@ namespace UnityEngine.UI
     {
         public partial class SliderEvent : UnityEvent<float> { }
 
-        private float m_MinValue;
-        private float m_MaxValue = 1f;
         private float m_Value;
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
-        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
+        public float minValue { get; }
+        public float maxValue { get; } = 1f;
 
         // Clamped to minValue..maxValue; listeners hear only real changes.
         public virtual float value { get => m_Value; set => Set(value); }
 
         private void Set(float input)
         {
-            float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            float newValue = Mathf.Clamp(input, minValue, maxValue);
             if (m_Value == newValue) return;
             m_Value = newValue;
             onValueChanged.Invoke(newValue);

@@ -1,7 +1,5 @@
 // Stand-in for a debug-log asset (DebugLog): the scripts only import its namespace, which needs one type to exist.
 namespace DebugLog
 {
-    internal static class NamespacePlaceholder
-    {
-    }
+    internal static class NamespaceMarker { }
 }

@@ -45,15 +45,5 @@ static class EnemyScene
         }, enemy.transform);
     }
 
-    /// <summary>What the code prints while the action runs.</summary>
-    public static string Log(Action action)
-    {
-        var old = Console.Out;
-        var w = new System.IO.StringWriter();
-        Console.SetOut(w);
-        try { action(); } finally { Console.SetOut(old); }
-        return w.ToString();
-    }
-
     public static void NoErrors() => Xunit.Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
 }

@@ -19,7 +19,7 @@ public class EnemyTests : HostTest
         EnemyController enemy = part.EnemyControllerScript;
         EngineHost.Step();
 
-        string log = Log(() => Assert.True(DamageManager.DamageFromDeer(part.transform, 20, 0, false)));
+        string log = CityHost.Log(() => Assert.True(DamageManager.DamageFromDeer(part.transform, 20, 0, false)));
         Assert.Equal(80, enemy.HP);
         EnergyBar bar = Bar(enemy.gameObject);
         Assert.Equal(80, bar.valueCurrent);
@@ -118,7 +118,7 @@ public class EnemyTests : HostTest
         enemy.GrabbedFinish();
         Assert.False(enemy.Grabbed);
         enemy.Die();
-        Assert.Contains("もう死んでいる", Log(enemy.GetUp));
+        Assert.Contains("もう死んでいる", CityHost.Log(enemy.GetUp));
         NoErrors();
     }
 
@@ -143,7 +143,7 @@ public class EnemyTests : HostTest
         car.gameObject.SetActive(false);
         EngineHost.Step();
         car.gameObject.SetActive(true);
-        Assert.Contains("BlowOff無敵時間", Log(() => EngineHost.Step(2)));
+        Assert.Contains("BlowOff無敵時間", CityHost.Log(() => EngineHost.Step(2)));
         NoErrors();
     }
 
@@ -178,7 +178,7 @@ public class EnemyTests : HostTest
             b.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             b.gameObject.AddComponent<Rigidbody>().isKinematic = true;
         });
-        Assert.Contains("dHitboxアタック", Log(() => EngineHost.Step(2)));
+        Assert.Contains("dHitboxアタック", CityHost.Log(() => EngineHost.Step(2)));
         Assert.Equal(90, city.Status.DeerHP);
         Assert.True(city.Deer.Animator_Normal.GetBool("Damaged"));
 

@@ -41,19 +41,7 @@ namespace Arbor
 
     public class AgentController : MonoBehaviour
     {
-        private NavMeshAgent _agent;
-
-        public NavMeshAgent agent
-        {
-            get
-            {
-                if (!_agent)
-                {
-                    _agent = GetComponent<NavMeshAgent>();
-                }
-                return _agent;
-            }
-        }
+        public NavMeshAgent agent => GetComponent<NavMeshAgent>();
 
         public void Stop()
         {

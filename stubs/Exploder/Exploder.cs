@@ -23,20 +23,6 @@ namespace Exploder.Utils
     {
         private static ExploderObject instance;
 
-        public static ExploderObject Instance
-        {
-            get
-            {
-                if (!instance)
-                {
-                    instance = Object.FindObjectOfType<ExploderObject>();
-                }
-                if (!instance)
-                {
-                    instance = new GameObject("Exploder").AddComponent<ExploderObject>();
-                }
-                return instance;
-            }
-        }
+        public static ExploderObject Instance => Object.FindOrCreate(ref instance, "Exploder");
     }
 }

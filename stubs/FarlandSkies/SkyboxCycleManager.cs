@@ -8,21 +8,7 @@ namespace Borodar.FarlandSkies.LowPoly
     {
         private static SkyboxCycleManager instance;
 
-        public static SkyboxCycleManager Instance
-        {
-            get
-            {
-                if (!instance)
-                {
-                    instance = FindObjectOfType<SkyboxCycleManager>();
-                }
-                if (!instance)
-                {
-                    instance = new GameObject("SkyboxCycleManager").AddComponent<SkyboxCycleManager>();
-                }
-                return instance;
-            }
-        }
+        public static SkyboxCycleManager Instance => Object.FindOrCreate(ref instance, "SkyboxCycleManager");
 
         public float CycleProgress { get; set; }
         public bool Paused { get; set; }

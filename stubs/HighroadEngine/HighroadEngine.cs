@@ -50,21 +50,7 @@ namespace MoreMountains.HighroadEngine
         private static InputManager instance;
         internal BaseController controller;
 
-        public static InputManager Instance
-        {
-            get
-            {
-                if (!instance)
-                {
-                    instance = FindObjectOfType<InputManager>();
-                }
-                if (!instance)
-                {
-                    instance = new GameObject("InputManager").AddComponent<InputManager>();
-                }
-                return instance;
-            }
-        }
+        public static InputManager Instance => Object.FindOrCreate(ref instance, "InputManager");
 
         // Hands the stick to the controlled vehicle.
         public void Update_Handle(Vector2 stick)

@@ -7,19 +7,7 @@ namespace MalbersAnimations
 {
     public class Animal : MonoBehaviour
     {
-        private Animator anim;
-
-        public Animator Anim
-        {
-            get
-            {
-                if (!anim)
-                {
-                    anim = GetComponentInChildren<Animator>();
-                }
-                return anim;
-            }
-        }
+        public Animator Anim => GetComponentInChildren<Animator>();
 
         public virtual void SetJump()
         {

@@ -7,19 +7,7 @@ namespace MalbersAnimations.HAP
     public class Mountable : MonoBehaviour
     {
         public BoolEvent OnCanBeMounted = new BoolEvent();
-        private Animal animal;
-
-        public Animal Animal
-        {
-            get
-            {
-                if (!animal)
-                {
-                    animal = GetComponentInParent<Animal>();
-                }
-                return animal;
-            }
-        }
+        public Animal Animal => GetComponentInParent<Animal>();
 
         public bool Mounted { get; internal set; }
         public bool NearbyRider { get; set; }

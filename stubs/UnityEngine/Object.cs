@@ -48,6 +48,14 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 
+        // For the asset stand-ins whose singleton makes itself when the scene holds none.
+        internal static T FindOrCreate<T>(ref T instance, string name) where T : Component
+        {
+            if (!instance) instance = FindObjectOfType<T>();
+            if (!instance) instance = new GameObject(name).AddComponent<T>();
+            return instance;
+        }
+
         public static Object[] FindObjectsOfType(Type type)
         {
             if (type == typeof(GameObject)) return EngineHost.objects.Where(g => g.activeInHierarchy).ToArray();

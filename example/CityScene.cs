@@ -508,12 +508,13 @@ public static class CityScene
         return component;
     }
 
-    // Serialized fields as name/value pairs, set the way the scene file sets them.
-    static void Set(object target, params object[] fields)
+    /// <summary>Serialized fields as name/value pairs, set the way the scene file sets them.</summary>
+    public static T Set<T>(T target, params object[] fields)
     {
         for (int i = 0; i < fields.Length; i += 2)
         {
             EngineHost.SetField(target, (string)fields[i], fields[i + 1]);
         }
+        return target;
     }
 }

@@ -66,7 +66,7 @@ public class CityClockTests : HostTest
         GameObject cycle = CityHost.Prefab("Cycle");
         cycle.AddComponent<SkyboxCycleManager>();
         var sky = CityHost.Add<SkyManager>("Sky");
-        CityHost.Set(sky, "skyboxCycleManagerObj", cycle, "skyboxDayNightCycle", CityHost.Prefab("DayNight"));
+        CityScene.Set(sky, "skyboxCycleManagerObj", cycle, "skyboxDayNightCycle", CityHost.Prefab("DayNight"));
         EngineHost.Step();
         Assert.Equal(2, sky.transform.childCount);
         Assert.Same(sky.transform, SkyboxCycleManager.Instance.transform.parent);
@@ -79,7 +79,7 @@ public class CityClockTests : HostTest
         var night = CityHost.Add<CityNight>("Night");
         var building = new Material((Shader)null);
         GameObject dayLight = CityHost.Obj("Sun"), nightLight = CityHost.Obj("Moon");
-        CityHost.Set(night, "BuildingMaterials", new[] { building }, "dayEmissiveColor", Color.red, "nightEmissiveColor", Color.white,
+        CityScene.Set(night, "BuildingMaterials", new[] { building }, "dayEmissiveColor", Color.red, "nightEmissiveColor", Color.white,
             "dayLight", dayLight, "nightLight", nightLight);
         night.ChangeNight();
         Assert.Equal((false, true), (dayLight.activeSelf, nightLight.activeSelf));

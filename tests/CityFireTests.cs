@@ -27,7 +27,7 @@ public class CityFireTests : HostTest
         fighter.gameObject.AddComponent<AudioSource>();
         fighter.aimIK = fighter.gameObject.AddComponent<LookAtIK>();
         fighter.water = CityHost.Add<ParticleSystem>("Water", home, fighter.transform);
-        CityHost.Set(CityHost.Add<FireManager>("FireManager"), "firePrefab", fire, "fireBuildings", new[] { building }, "fireFighter", fighter);
+        CityScene.Set(CityHost.Add<FireManager>("FireManager"), "firePrefab", fire, "fireBuildings", new[] { building }, "fireFighter", fighter);
     }
 
     static NPCRoot Npc(string name, Vector3 position)

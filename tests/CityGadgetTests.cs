@@ -41,7 +41,7 @@ public class CityGadgetTests : HostTest
         var special = CityHost.Add<DHitColliderSpecial>("Special", default, cow.transform);
         var spray = CityHost.Add<ParticleSystem>("Milk");
         var moo = CityHost.Add<AudioSource>("Moo");
-        CityHost.Set(cow.gameObject.AddComponent<CowMilkController>(), "rig", cow, "forceMode", ForceMode.VelocityChange,
+        CityScene.Set(cow.gameObject.AddComponent<CowMilkController>(), "rig", cow, "forceMode", ForceMode.VelocityChange,
             "force", 50f, "force_r", 50f, "milk", spray, "randomizer", moo.gameObject.AddComponent<ETFXPitchRandomizer>());
         cow.GetComponent<DVehicle>().dHitColliderSpecial = special;
         EngineHost.Step(1, 0.02f);
@@ -108,7 +108,7 @@ public class CityGadgetTests : HostTest
             switches.Add(Trigger("Switch", new Vector3(100 + 10 * i, 0, 0)).gameObject.AddComponent<Switch>());
         }
         var key = switches[0].gameObject.AddComponent<SwitchKey>();
-        CityHost.Set(CityHost.Add<SwitchCallRobo>("RoboCaller"), "robo", robo, "Switches", switches);
+        CityScene.Set(CityHost.Add<SwitchCallRobo>("RoboCaller"), "robo", robo, "Switches", switches);
         EngineHost.Step();
         Assert.False(robo.activeSelf);
         Assert.Equal(LayerMask.NameToLayer("DeerHitCollider"), key.gameObject.layer);
@@ -124,7 +124,7 @@ public class CityGadgetTests : HostTest
         EngineHost.Reset();
         robo = CityHost.Obj("Robo");
         robo.SetActive(false);
-        CityHost.Set(CityHost.Add<SwitchCallRobo>("RoboCaller"), "robo", robo, "Switches", new[] { CityHost.Add<Switch>("Switch") });
+        CityScene.Set(CityHost.Add<SwitchCallRobo>("RoboCaller"), "robo", robo, "Switches", new[] { CityHost.Add<Switch>("Switch") });
         EngineHost.Step(120);
         Assert.True(robo.activeSelf);
     }
@@ -136,11 +136,11 @@ public class CityGadgetTests : HostTest
     {
         var setting = ScriptableObject.CreateInstance<DEEEERSettingScriptable>();
         setting.IsObiOn = obiOn;
-        CityHost.Set(CityHost.Add<ScriptableObjectManager>("Data"), "dEEEERSetting", setting);
+        CityScene.Set(CityHost.Add<ScriptableObjectManager>("Data"), "dEEEERSetting", setting);
         var rope = CityHost.Add<ObiRope>("Rope");
         rope.gameObject.AddComponent<ObiRopeCursor>();
         var renderer = rope.gameObject.AddComponent<MeshRenderer>();
-        var hook = CityHost.Set(rope.gameObject.AddComponent<DeerHook>(), "hLength", 2f);
+        var hook = CityScene.Set(rope.gameObject.AddComponent<DeerHook>(), "hLength", 2f);
         EngineHost.Step();
         Assert.Equal(obiOn, hook.gameObject.activeSelf);
         Assert.Equal(obiOn, !renderer.enabled && rope.restLength == 0);
@@ -166,7 +166,7 @@ public class CityGadgetTests : HostTest
         character.isGrounded = true;
         character.gameObject.AddComponent<Rigidbody>().isKinematic = true;
         var child = Trigger("StepUpChild", new Vector3(0, childY, 0), character.transform).gameObject.AddComponent<StepUpChild>();
-        CityHost.Set(Trigger("StepUp", Vector3.up, character.transform).gameObject.AddComponent<StepUp>(),
+        CityScene.Set(Trigger("StepUp", Vector3.up, character.transform).gameObject.AddComponent<StepUp>(),
             "stepUpChild", child, "layerMask", new LayerMask { value = 1 << 8 });
         CityHost.Add<BoxCollider>("Step", new Vector3(0, 0.3f, 0)).gameObject.layer = 8;
         if (moving)
@@ -221,7 +221,7 @@ public class CityGadgetTests : HostTest
         area.transform.localScale = Vector3.one * 40;
         GameObject developper = CityHost.Obj("Developper", area.transform.position);
         Transform figure = CityHost.Obj("Figure", area.transform.position, developper.transform).transform;
-        CityHost.Set(area, "developper", developper.transform);
+        CityScene.Set(area, "developper", developper.transform);
 
         EngineHost.Step(600);
         Assert.True(scene.UI.DevelopperComment.gameObject.activeSelf);
@@ -246,7 +246,7 @@ public class CityGadgetTests : HostTest
         hooks.ExitEvents.AddListener(() => calls.Add("exit"));
         var animator = CityHost.Add<Animator>("Fighter");
         var fist = CityHost.Add<BoxCollider>("Fist", default, animator.transform);
-        CityHost.Set(animator.gameObject.AddComponent<Fighter>(), "hitCollider", fist.gameObject.AddComponent<HitCollider>());
+        CityScene.Set(animator.gameObject.AddComponent<Fighter>(), "hitCollider", fist.gameObject.AddComponent<HitCollider>());
 
         string log = CityHost.Log(() =>
         {

@@ -18,16 +18,6 @@ static class CityHost
     public static T Add<T>(string name, Vector3 position = default, Transform parent = null) where T : Component =>
         Obj(name, position, parent).AddComponent<T>();
 
-    /// <summary>Serialized fields as name/value pairs, set the way the scene file sets them.</summary>
-    public static T Set<T>(T target, params object[] fields)
-    {
-        for (int i = 0; i < fields.Length; i += 2)
-        {
-            EngineHost.SetField(target, (string)fields[i], fields[i + 1]);
-        }
-        return target;
-    }
-
     /// <summary>An object kept out of the running scene, as a prefab asset is, until it is instantiated.</summary>
     public static GameObject Prefab(string name)
     {

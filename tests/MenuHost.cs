@@ -12,11 +12,7 @@ static class MenuHost
     {
         var go = new GameObject(typeof(T).Name);
         go.SetActive(false);
-        T component = go.AddComponent<T>();
-        for (int i = 0; i < fields.Length; i += 2)
-        {
-            EngineHost.SetField(component, (string)fields[i], fields[i + 1]);
-        }
+        T component = CityScene.Set(go.AddComponent<T>(), fields);
         go.SetActive(true);
         return component;
     }

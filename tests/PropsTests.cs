@@ -28,13 +28,13 @@ public class PropsTests : HostTest
         On<Floating>(floating);
         On<GravityController>(gravity).localGravity = new Vector3(0, 5, 0);
         gravity.useGravity = true;
-        CityHost.Set(On<CenterOfMass>(center), "forceUp", 10f);
+        CityScene.Set(On<CenterOfMass>(center), "forceUp", 10f);
         var rocketForce = On<RocketForce>(rocket);
         rocketForce.partcile = CityHost.Add<ParticleSystem>("Flame");
         rocketForce.puppetMaster = CityHost.Add<PuppetMaster>("Puppet");
         rocketForce.head = CityHost.Obj("Head", new Vector3(30, 1, 0)).transform;
         fast.velocity = new Vector3(0, 0, 150);
-        CityHost.Set(CityHost.Add<SpeedLimitter>("Limiter"), "RigidbodyList", new[] { fast });
+        CityScene.Set(CityHost.Add<SpeedLimitter>("Limiter"), "RigidbodyList", new[] { fast });
         On<BoxCollider>(ball);
         CityHost.Add<BoxCollider>("Trampoline", new Vector3(50, -0.9f, 0)).gameObject.AddComponent<Trampoline>();
         EngineHost.HoldKey(KeyCode.W);
@@ -187,7 +187,7 @@ public class PropsTests : HostTest
         door.isTrigger = true;
         Transform bone = CityHost.Obj("DoorBone").transform;
         bone.localRotation = Quaternion.Euler(0, 0, -90);
-        CityHost.Set(door.gameObject.AddComponent<DoorOpener>(), "doorBoneTra", bone);
+        CityScene.Set(door.gameObject.AddComponent<DoorOpener>(), "doorBoneTra", bone);
         Rigidbody walker = Body("Walker", 0);
         On<BoxCollider>(walker);
 
@@ -217,7 +217,7 @@ public class PropsTests : HostTest
         }
         var touch = CityHost.Add<BoxCollider>("Touch", new Vector3(20, 0, 0));
         touch.isTrigger = true;
-        CityHost.Set(touch.gameObject.AddComponent<TouchAndEffect>(), "effectObj", CityHost.Prefab("Spark"), "targetTag", "Player");
+        CityScene.Set(touch.gameObject.AddComponent<TouchAndEffect>(), "effectObj", CityHost.Prefab("Spark"), "targetTag", "Player");
         Rigidbody player = Body("Player", 20.8f), stranger = Body("Stranger", 19.2f);
         On<BoxCollider>(player).tag = "Player";
         On<BoxCollider>(stranger);
@@ -266,11 +266,11 @@ public class PropsTests : HostTest
         fade.transform.localPosition = new Vector3(0, 0, 0.5f);
         var skin = CityHost.Add<SkinnedMeshRenderer>("Skin", default, fade.transform);
         skin.sharedMaterial = new Material((Shader)null);
-        CityHost.Set(fade, "smeshRenderer", skin);
+        CityScene.Set(fade, "smeshRenderer", skin);
         var shared = new Material((Shader)null);
         var organs = CityHost.Add<MeshRenderer>("Organs", new Vector3(50, 0, 0));
         organs.sharedMaterial = shared;
-        CityHost.Set(organs.gameObject.AddComponent<PosToShader>(), "positionTargetTransform", CityHost.Obj("Target", new Vector3(1, 2, 3)).transform,
+        CityScene.Set(organs.gameObject.AddComponent<PosToShader>(), "positionTargetTransform", CityHost.Obj("Target", new Vector3(1, 2, 3)).transform,
             "positionTargetTransform_Damaged", CityHost.Obj("Damaged", new Vector3(4, 5, 6)).transform, "RendererList", new[] { organs });
         Rigidbody fly = Body("Fly", 100);
         On<BoxCollider>(fly);

@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>E4 the game clock and its schedules, E5 the sky and the night, E6 the time and state helpers.</summary>
 public class CityClockTests : HostTest
 {
-    static TimeManager Clock(params Schedule[] schedules)
+    internal static TimeManager Clock(params Schedule[] schedules)
     {
         GameObject go = CityHost.Obj("Time");
         go.SetActive(false);

@@ -111,13 +111,19 @@ public class CityFireTests : HostTest
     public void VictimsRaiseTheRatingWhileBurningAndShowLoveOnceRescued()
     {
         EmotionScene();
+        FireScene(new Vector3(100, 0, 0));
+        // Hidden by the building before its own Start runs.
         NPCRoot npc = Npc("Victim", new Vector3(3, 0, 0));
         FireVictim victim = npc.gameObject.AddComponent<FireVictim>();
-        FireScene(new Vector3(100, 0, 0), victim);
+        building.victims = new[] { victim };
         EngineHost.Step();
         Assert.False(victim.gameObject.activeSelf);
 
-        FireManager.Instance.StartFireAccident();
+        // The clock's schedule starts the fire and shows the victim within UpdateManager's pass.
+        var schedule = new Schedule { name = "Fire", hour = 8, minute = 1 };
+        schedule.callMethod.AddListener(FireManager.Instance.StartFireAccident);
+        CityClockTests.Clock(schedule);
+        Assert.True(CityHost.StepUntil(() => victim.gameObject.activeSelf));
         EngineHost.Step(186);
         Assert.Equal(10, PopularRatingManager.Instance.Rating(NPCType.Human));
         Assert.Equal(90f, npc.life);

@@ -153,10 +153,12 @@ public class RidingTests : HostTest
     [Fact]
     public void AVehicleSpawnedOutsideRideDestroysItself()
     {
-        Scene();
-        GameObject car = Object.Instantiate(CarPrefab, Vehicles);
-        EngineHost.Step();
-        Assert.True(car == null);
+        // Spawned by the scene's 8:01 schedule, within UpdateManager's pass.
+        GameObject car = null;
+        CityScene.Build().Clock.scheduler[0].callMethod.AddListener(() => car = Object.Instantiate(CarPrefab, Vehicles));
+        Assert.True(CityHost.StepUntil(() => TimeManager.Minute == 2));
+        Assert.True(car is not null && car == null);
+        Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]

@@ -21,6 +21,7 @@ public class UpdateManager : InstantiateSingletonMonoBehaviour<UpdateManager>
     private static UpdateManager driver;
     private readonly List<IUpdateFromEx> targets = new List<IUpdateFromEx>();
     private int current = -1;
+    private int end;
 
     public static void Add(IUpdateFromEx target)
     {
@@ -45,6 +46,10 @@ public class UpdateManager : InstantiateSingletonMonoBehaviour<UpdateManager>
         }
         driver.targets.RemoveAt(index);
         // A running loop steps back with the list, so the next target is not skipped.
+        if (index < driver.end)
+        {
+            driver.end--;
+        }
         if (index <= driver.current)
         {
             driver.current--;
@@ -68,8 +73,9 @@ public class UpdateManager : InstantiateSingletonMonoBehaviour<UpdateManager>
 
     private void Run(Action<IUpdateFromEx> hook)
     {
-        // By index, so targets may be enabled or disabled by the hooks.
-        for (current = 0; current < targets.Count; current++)
+        // By index, so targets may be enabled or disabled by the hooks; one enabled during the pass
+        // waits for the next, as Unity calls Start before a component's first Update.
+        for (end = targets.Count, current = 0; current < end; current++)
         {
             hook(targets[current]);
         }

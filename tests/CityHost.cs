@@ -36,8 +36,11 @@ static class CityHost
         return camera;
     }
 
+    public static void Near(float expected, float actual) =>
+        Xunit.Assert.True(Mathf.Abs(expected - actual) < 1e-3f, $"Expected {expected}, got {actual}");
+
     public static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f) =>
-        Xunit.Assert.True(Vector3.Distance(expected, actual) <= tolerance, $"Expected {expected}, got {actual}");
+        Xunit.Assert.True(Vector3.Distance(expected, actual) < tolerance, $"Expected {expected}, got {actual}");
 
     public static void Near(Quaternion expected, Quaternion actual) =>
         Xunit.Assert.True(expected == actual, $"Expected {expected.eulerAngles}, got {actual.eulerAngles}");
@@ -58,6 +61,8 @@ static class CityHost
         }
         return log.ToString();
     }
+
+    public static void NoErrors() => Xunit.Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
 
     /// <summary>Runs frames until the condition holds; false if it never does within the limit.</summary>
     public static bool StepUntil(System.Func<bool> condition, int maxFrames = 6000, float deltaTime = 1f / 60f)

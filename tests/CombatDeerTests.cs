@@ -2,6 +2,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static DeerHost;
 
 /// <summary>
 /// Combat jobs on the deer, in the city scene the example builds: melee hits, equipment and guns, grabbing.
@@ -17,18 +18,6 @@ public class CombatDeerTests : HostTest
         EngineHost.Step(10);
     }
 
-    static void Press(string button, int frames = 3)
-    {
-        EngineHost.HoldButton(button);
-        EngineHost.Step(frames);
-    }
-
-    static void Release(string button, int frames = 3)
-    {
-        EngineHost.ReleaseButton(button);
-        EngineHost.Step(frames);
-    }
-
     static Transform Effects => EffectManager.Instance.transform;
 
     static object Get(object target, string field)
@@ -39,9 +28,6 @@ public class CombatDeerTests : HostTest
             if (f != null) return f.GetValue(target);
         }
     }
-
-    // The clips played through SoundManager's one-shot source.
-    static string[] Sounds() => EngineHost.OneShots((AudioSource)Get(SoundManager.Instance, "pool_OneShot")).Select(c => c.name).ToArray();
 
     static DEquipChecker Checker => DeeeerManager.Instance.DEquipCheckerScript;
 
@@ -109,7 +95,7 @@ public class CombatDeerTests : HostTest
         return gun;
     }
 
-    static int Shots(GunType gunType) => Sounds().Count(n => n == "Fire_" + gunType);
+    static int Shots(GunType gunType) => Heard().Count(n => n == "Fire_" + gunType);
 
     [Fact]
     public void AttackHitsTheEnemyOncePerActivationWithEffectShakeAndPush()
@@ -117,18 +103,18 @@ public class CombatDeerTests : HostTest
         Collider attack = scene.Deer.DAttackScript.GetComponentsInChildren<DHitCollider>().Single().GetComponent<Collider>();
         Assert.False(attack.enabled);
 
-        Press("Attack");
+        Hold("Attack", 3);
         Assert.True(attack.enabled);
         // 10 damage through the hitbox (durability 1) and the police enemy (durability 1).
         Assert.Equal(90f, scene.Enemy.HP);
         Assert.Equal("Effect_Clap(Clone)", Effects.GetChild(0).name);
         Assert.True((float)Get(scene.Deer.CameraShakeScript, "remainShakeTime") > 0f);
 
-        Release("Attack");
+        Release("Attack", 3);
         Assert.False(attack.enabled);
-        Press("Attack");
+        Hold("Attack", 3);
         Assert.Equal(90f, scene.Enemy.HP);
-        Release("Attack");
+        Release("Attack", 3);
 
         // A parked car with HP in reach. The scene's Enable starts a new activation, which forgets who was hit.
         GameObject car = new GameObject("Parked car", typeof(BoxCollider), typeof(ObjectHasHealthBar), typeof(VehicleChanger));
@@ -148,7 +134,7 @@ public class CombatDeerTests : HostTest
         Assert.Equal(1000f, body.mass);
         Assert.False(path.IsRunning);
         Assert.True(body.velocity.z > 0f && body.angularVelocity.y > 0f);
-        CombatTests.NoErrors();
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -157,7 +143,7 @@ public class CombatDeerTests : HostTest
         scene.Enemy.HP = 0f;
         ObjectHasHealthBar sign = Thing<ObjectHasHealthBar>("Sign", new Vector3(-0.4f, 0.8f, 1f));
 
-        Press("Attack");
+        Hold("Attack", 3);
 
         Assert.Equal(100f, sign.HP);
         Assert.Equal(0, Effects.childCount);
@@ -218,26 +204,26 @@ public class CombatDeerTests : HostTest
         GameObject antlers = ((Transform)Get(Checker, "AntlersParent")).gameObject;
         GameObject pickup = Drop(DEquipType.DesertEagle);
 
-        Press("Mount");
+        Hold("Mount", 3);
         Assert.True(gun.IsEquipped && gun.gameObject.activeSelf);
         Assert.False(antlers.activeSelf);
         Assert.True(pickup == null);
         Assert.True(CityTimelineManager.Instance.IsTimelinePlaying());
-        Assert.Contains("SFX_" + SEType.Deer_Equip, Sounds());
-        Release("Mount");
+        Assert.Contains("SFX_" + SEType.Deer_Equip, Heard());
+        Release("Mount", 3);
         Assert.True(CityHost.StepUntil(() => !CityTimelineManager.Instance.IsTimelinePlaying(), 300));
         // Input rests 0.1 s after the cutscene.
         EngineHost.Step(10);
 
-        Press("Mount", 30);
+        Hold("Mount", 30);
         Assert.InRange(scene.UI.UnequipTimer.fillAmount, 0.45f, 0.55f);
         Assert.True(gun.IsEquipped);
         EngineHost.Step(31);
         Assert.False(gun.IsEquipped || gun.gameObject.activeSelf);
         Assert.True(antlers.activeSelf);
         Assert.Single(Object.FindObjectsOfType<DEquipChanger>());
-        Assert.Contains("SFX_" + SEType.Deer_Unequip, Sounds());
-        CombatTests.NoErrors();
+        Assert.Contains("SFX_" + SEType.Deer_Unequip, Heard());
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -245,8 +231,8 @@ public class CombatDeerTests : HostTest
     {
         DEquip_Gun gun = Gun<DEquip_AK47>(DEquipType.AK47, GunType.AK47);
         Drop(DEquipType.AK47);
-        Press("Mount");
-        Release("Mount");
+        Hold("Mount", 3);
+        Release("Mount", 3);
         Rigidbody neck = scene.Deer.DeeeerPuppetNeckRigidbody;
         neck.isKinematic = false;
         neck.useGravity = false;
@@ -254,7 +240,7 @@ public class CombatDeerTests : HostTest
         Transform ray = scene.Head.GetComponentInChildren<RaycastDraw>().transform;
         ray.rotation = Quaternion.LookRotation(scene.Enemy.transform.position - ray.position);
 
-        Press("Attack", 30);
+        Hold("Attack", 30);
         Release("Attack", 30);
 
         // 60 frames a second: a shot on frames 1, 8, 15, 22, 29 of the hold.
@@ -264,7 +250,7 @@ public class CombatDeerTests : HostTest
         Assert.Equal(3, gun.GetComponentsInChildren<ParticleSystem>().Single(p => p.name.StartsWith("Shell")).particleCount);
         Assert.Equal(50f, scene.Enemy.HP);
         Assert.True(neck.velocity.z < 0f);
-        CombatTests.NoErrors();
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -280,15 +266,15 @@ public class CombatDeerTests : HostTest
         EngineHost.SetField(saw.GetComponent<ChainSaw_Controller>(), "engineSound", engine);
         saw.gameObject.SetActive(true);
         Drop(DEquipType.ChainSaw);
-        Press("Mount");
-        Release("Mount");
+        Hold("Mount", 3);
+        Release("Mount", 3);
 
-        Press("Attack");
+        Hold("Attack", 3);
         Assert.True(blade.GetComponent<Collider>().enabled && engine.isPlaying);
         Assert.Equal(90f, scene.Enemy.HP);
-        Release("Attack");
+        Release("Attack", 3);
         Assert.False(blade.GetComponent<Collider>().enabled || engine.isPlaying);
-        CombatTests.NoErrors();
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -301,11 +287,11 @@ public class CombatDeerTests : HostTest
         vehicle.SetActive(true);
         EngineHost.Step();
 
-        Press("Attack", 30);
+        Hold("Attack", 30);
         Release("Attack", 30);
 
         Assert.Equal(5, Shots(GunType.Rpg));
-        CombatTests.NoErrors();
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -322,7 +308,7 @@ public class CombatDeerTests : HostTest
 
         drops.DropItem_Random(new Vector3(5f, 0f, 5f));
         Transform first = Object.FindObjectsOfType<Transform>().Single(t => t.name == "DesertEagle pickup(Clone)");
-        CombatTests.Near(new Vector3(5f, 1f, 5f), first.position);
+        CityHost.Near(new Vector3(5f, 1f, 5f), first.position);
         for (int i = 0; i < 19; i++)
         {
             drops.DropItem_Random(Vector3.zero);
@@ -350,19 +336,19 @@ public class CombatDeerTests : HostTest
         EngineHost.Step(2);
         Assert.True(scene.UI.HaveButton.gameObject.activeSelf);
 
-        Press("Human");
+        Hold("Human", 3);
         Assert.Equal(DSTATE.Human, DeeeerManager.CurrentSTATEValue);
         Assert.Same(katana.GetComponent<Rigidbody>(), joint.connectedBody);
         Assert.True(ik.enabled && held.activeSelf);
         Assert.False(model.activeSelf || scene.UI.HaveButton.gameObject.activeSelf);
-        Assert.Equal(new[] { "SFX_" + SFXType.SE_shinilu, "SFX_" + SEType.ClickAttack }, Sounds().Skip(Sounds().Length - 2));
+        Assert.Equal(new[] { "SFX_" + SFXType.SE_shinilu, "SFX_" + SEType.ClickAttack }, Heard().Skip(Heard().Length - 2));
 
-        Release("Human");
+        Release("Human", 3);
         Assert.True(joint.connectedBody == null);
         Assert.False(ik.enabled || held.activeSelf);
         Assert.True(model.activeSelf);
-        Assert.Equal("SFX_" + SEType.AttackCharged, Sounds().Last());
-        CombatTests.NoErrors();
+        Assert.Equal("SFX_" + SEType.AttackCharged, Heard().Last());
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -376,14 +362,14 @@ public class CombatDeerTests : HostTest
 
         scene.Enemy.Grabbed = false;
         EngineHost.Step(2);
-        Press("Human");
+        Hold("Human", 3);
         Assert.True(scene.Enemy.Grabbed);
         Assert.False(DamageManager.DamageFromDeer(scene.Enemy.transform, 10f, 0f, false));
 
-        Release("Human");
+        Release("Human", 3);
         Assert.False(scene.Enemy.Grabbed);
         Assert.True(DamageManager.DamageFromDeer(scene.Enemy.transform, 10f, 0f, false));
         Assert.Equal(90f, scene.Enemy.HP);
-        CombatTests.NoErrors();
+        CityHost.NoErrors();
     }
 }

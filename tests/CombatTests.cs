@@ -26,13 +26,6 @@ public class CombatTests : HostTest
         return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 
-    internal static void NoErrors() => Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
-
-    internal static void Near(Vector3 expected, Vector3 actual)
-    {
-        Assert.True((expected - actual).magnitude < 1e-3f, expected + " expected, got " + actual);
-    }
-
     [Fact]
     public void AttackForcePushesWhatEntersOutwardAndUp()
     {
@@ -47,11 +40,11 @@ public class CombatTests : HostTest
 
         EngineHost.Step(5);
 
-        Near(new Vector3(10f, 5f, 0f), side.velocity);
+        CityHost.Near(new Vector3(10f, 5f, 0f), side.velocity);
         Assert.True(side.angularVelocity.x > 0f);
         // Same XZ: the flat direction is zero, only the lift pushes.
-        Near(new Vector3(0f, 5f, 0f), above.velocity);
-        NoErrors();
+        CityHost.Near(new Vector3(0f, 5f, 0f), above.velocity);
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -75,12 +68,8 @@ public class CombatTests : HostTest
     [Fact]
     public void HitEffectManagerPlaysPooledParticlesForTheirLength()
     {
-        GameObject go = new GameObject("Hit effects");
-        go.SetActive(false);
-        HitEffectManager manager = go.AddComponent<HitEffectManager>();
-        manager.particlePrefab = Prefab("Hit", typeof(ParticleSystem));
-        EngineHost.SetField(manager, "objectPoolLength", 2);
-        go.SetActive(true);
+        HitEffectManager manager = MenuHost.Make<HitEffectManager>("particlePrefab", Prefab("Hit", typeof(ParticleSystem)), "objectPoolLength", 2);
+        GameObject go = manager.gameObject;
         EngineHost.Step();
 
         HitEffectManager.PlayEffect(Vector3.one);
@@ -119,17 +108,17 @@ public class CombatTests : HostTest
         ProjectileManager.AddProjectile(DAttackType.Normal, GunType.Rpg, Vector3.zero, new Vector3(0f, 0f, 3.5f));
         Projectile shot = Object.FindObjectOfType<Projectile>();
         EngineHost.Step();
-        Near(new Vector3(0f, 0f, 1f), shot.transform.position);
+        CityHost.Near(new Vector3(0f, 0f, 1f), shot.transform.position);
 
         EngineHost.Step(3);
         Assert.False(shot.gameObject.activeSelf);
 
         ProjectileManager.AddProjectile(DAttackType.Normal, GunType.Rpg, Vector3.one, Vector3.zero);
         Assert.True(shot.gameObject.activeSelf);
-        Near(Vector3.one, shot.transform.position);
+        CityHost.Near(Vector3.one, shot.transform.position);
         PoolData pool = Object.FindObjectOfType<PoolVisualizer>().allPoolData[0];
         Assert.Equal(("Projectiles/Rpg", 1, 0), (pool.prefab, pool.createdCount, pool.pooledObjects.Count));
-        NoErrors();
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -147,33 +136,33 @@ public class CombatTests : HostTest
         ProjectileManager.AddProjectile(new EnemyAttack(), GunType.AK47, Vector3.zero, new Vector3(0f, 0f, 10f));
         EngineHost.Step(7);
 
-        Near(new Vector3(0f, 0f, 1f), crate.velocity);
+        CityHost.Near(new Vector3(0f, 0f, 1f), crate.velocity);
         Assert.True(Object.FindObjectOfType<Projectile>() == null);
         DestroyOnParticlesDone impact = Object.FindObjectOfType<DestroyOnParticlesDone>();
-        Near(new Vector3(0f, 0f, 4.5f), impact.transform.position);
+        CityHost.Near(new Vector3(0f, 0f, 4.5f), impact.transform.position);
         Assert.False(impact.GetComponent<ParticleSystem>().loop);
 
         EngineHost.Step(7);
         Assert.False(impact.gameObject.activeSelf);
-        NoErrors();
+        CityHost.NoErrors();
     }
 
     [Fact]
     public void WeaponAttackFiresEveryHalfToOnePointFourSeconds()
     {
-        GameObject go = new GameObject("Cannon");
-        go.SetActive(false);
-        WeaponAttack weapon = go.AddComponent<WeaponAttack>();
-        ParticleSystem particle = go.AddComponent<ParticleSystem>();
-        AudioSource sound = go.AddComponent<AudioSource>();
-        Rigidbody body = go.AddComponent<Rigidbody>();
-        body.useGravity = false;
-        EngineHost.SetField(weapon, "fireParticle", particle);
-        EngineHost.SetField(weapon, "fireSFX", sound);
-        EngineHost.SetField(weapon, "bodyRig", body);
-        EngineHost.SetField(weapon, "powerReat", 50f);
-        EngineHost.SetField(weapon, "dOTweenAnimation", go.AddComponent<DOTweenAnimation>());
-        go.SetActive(true);
+        ParticleSystem particle = null;
+        AudioSource sound = null;
+        Rigidbody body = null;
+        MenuHost.Make<WeaponAttack>("Cannon", weapon =>
+        {
+            GameObject go = weapon.gameObject;
+            particle = go.AddComponent<ParticleSystem>();
+            sound = go.AddComponent<AudioSource>();
+            body = go.AddComponent<Rigidbody>();
+            body.useGravity = false;
+            CityScene.Set(weapon, "fireParticle", particle, "fireSFX", sound, "bodyRig", body, "powerReat", 50f,
+                "dOTweenAnimation", go.AddComponent<DOTweenAnimation>());
+        });
 
         EngineHost.Step(29);
         Assert.False(sound.isPlaying);
@@ -181,6 +170,6 @@ public class CombatTests : HostTest
 
         Assert.True(sound.isPlaying && particle.isPlaying);
         Assert.True(body.velocity.z < 0f && body.velocity.x == 0f);
-        NoErrors();
+        CityHost.NoErrors();
     }
 }

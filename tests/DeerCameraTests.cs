@@ -17,9 +17,9 @@ public class DeerCameraTests : HostTest
 
         shake.Shake();
         EngineHost.Step();
-        Assert.False(Near(rest, cam.localPosition, 0.01f));
+        Assert.True(Vector3.Distance(rest, cam.localPosition) >= 0.01f);
         EngineHost.Step(180);
-        Assert.True(Near(rest, cam.localPosition, 0.01f));
+        CityHost.Near(rest, cam.localPosition, 0.01f);
 
         EngineHost.SetAxis("Mouse ScrollWheel", 0.1f);
         EngineHost.Step();
@@ -28,7 +28,7 @@ public class DeerCameraTests : HostTest
         Assert.True(s.UI.CamDistanceButton.gameObject.activeSelf);
         EngineHost.Step(120);
         Assert.False(s.UI.CamDistanceButton.gameObject.activeSelf);
-        Assert.True(Near(rest - new Vector3(0, 0, 0.1f), cam.localPosition, 0.01f));
+        CityHost.Near(rest - new Vector3(0, 0, 0.1f), cam.localPosition, 0.01f);
 
         // Paused, the wheel does nothing.
         TimeScaleManager.ToZero();
@@ -53,7 +53,7 @@ public class DeerCameraTests : HostTest
             }
         }
 
-        Press("Human");
+        Hold("Human");
         Run(s.Human.transform);
         Assert.True(camEffect.activeSelf && attackBox.activeSelf && Part<TrailRenderer>(s.Deer, "Trail_R").enabled);
         Assert.True(rocket.isPlaying);
@@ -84,7 +84,7 @@ public class DeerCameraTests : HostTest
         Camera.main.transform.rotation = Quaternion.Euler(0, 90, 0);
         s.Head.ActivateRagDoll();
         EngineHost.Step(5);
-        Assert.True(Near(new Vector3(1, 0, -1).normalized, pelvis.velocity.normalized), pelvis.velocity.ToString());
-        Assert.True(Near(new Vector3(-1, 0, 1).normalized, pelvis.angularVelocity.normalized));
+        CityHost.Near(new Vector3(1, 0, -1).normalized, pelvis.velocity.normalized);
+        CityHost.Near(new Vector3(-1, 0, 1).normalized, pelvis.angularVelocity.normalized);
     }
 }

@@ -21,7 +21,7 @@ public class DeerFormTests : HostTest
         var humanMesh = Part<SkinnedMeshRenderer>(d, "HumanMesh");
         GameObject selfie = Part(d, "Selfie");
 
-        Press("Human", 60);
+        Hold("Human", 60);
         Assert.Equal(DSTATE.Human, State);
         Assert.True(d.Animator_Human.GetBool("Roll"));
         Assert.Contains("SFX_" + SEType.FormChange_Human, Heard());
@@ -29,7 +29,7 @@ public class DeerFormTests : HostTest
         Assert.True(humanMesh.enabled && !deerMesh.enabled);
         Assert.False(s.Human.GetComponent<Rigidbody>().isKinematic);
         Assert.Equal(55f, d.CamTargetCTRL.VCam.m_Lens.FieldOfView, 3);
-        Assert.True(Near(Part(d, "CamTarget_Human").transform.position, Part(d, "CamTarget").transform.position));
+        CityHost.Near(Part(d, "CamTarget_Human").transform.position, Part(d, "CamTarget").transform.position);
         Assert.Equal(-1f, Part(d, "CamPivot").transform.localPosition.z, 3);
 
         d.BecomePhoto();
@@ -125,14 +125,14 @@ public class DeerFormTests : HostTest
         // Nothing aimed at: no mark, no shot.
         s.Wall.SetActive(false);
         EngineHost.Step();
-        Press("Neck");
+        Hold("Neck");
         Assert.False(s.UI.ShotTargetImage.enabled || State != DSTATE.Normal);
         Release("Neck");
         s.Wall.SetActive(true);
         EngineHost.Step();
         Assert.True(s.UI.ShotTargetImage.enabled);
 
-        Press("Neck");
+        Hold("Neck");
         Assert.Equal((DSTATE.Ragdoll, 1f, PuppetMaster.State.Dead), (State, s.Deer.DeeeerPuppet.mappingWeight, s.Deer.DeeeerPuppet.state));
         Assert.True(!head.rig.useGravity && s.UI.GetUpButton.gameObject.activeSelf);
         Transform marker = s.Wall.transform.GetChild(0);
@@ -145,14 +145,15 @@ public class DeerFormTests : HostTest
         EngineHost.Step(120);
         Assert.InRange(headBone.GetComponent<SpringJoint>().spring, 2150f, 2250f);
         Release("Neck");
-        Assert.True(!head.IsStuck && headBone.parent == neck && Near(new Vector3(0, 0, 6.237f), neck.localEulerAngles));
+        Assert.True(!head.IsStuck && headBone.parent == neck);
+        CityHost.Near(new Vector3(0, 0, 6.237f), neck.localEulerAngles);
         Assert.Equal(0f, headBone.GetComponent<SpringJoint>().spring);
-        Press("Jump");
+        Hold("Jump");
         Assert.Equal(DSTATE.Normal, State);
 
         // The wall going away lets the antlers go.
         Release("Jump");
-        Press("Neck");
+        Hold("Neck");
         Assert.True(CityHost.StepUntil(() => head.IsStuck, 30));
         s.Wall.SetActive(false);
         EngineHost.Step();
@@ -182,7 +183,7 @@ public class DeerFormTests : HostTest
         Assert.Equal(0f, puppet.mappingWeight);
 
         // A clear ray outside Normal leaves the weight.
-        Press("Human");
+        Hold("Human");
         puppet.mappingWeight = 0.5f;
         EngineHost.Step();
         Assert.Equal(0.5f, puppet.mappingWeight);

@@ -22,7 +22,8 @@ static class DeerHost
 
     public static T Part<T>(Component root, string name) => Part(root, name).GetComponent<T>();
 
-    public static void Press(string button, int frames = 1)
+    /// <summary>Holds the button down for the frames; Release lets it go.</summary>
+    public static void Hold(string button, int frames = 1)
     {
         EngineHost.HoldButton(button);
         EngineHost.Step(frames);
@@ -37,6 +38,4 @@ static class DeerHost
     /// <summary>The names of the one-shot clips SoundManager has played.</summary>
     public static string[] Heard() =>
         EngineHost.OneShots(Part<AudioSource>(SoundManager.Instance, "OneShot")).Select(c => c.name).ToArray();
-
-    public static bool Near(Vector3 a, Vector3 b, float tolerance = 1e-3f) => (a - b).magnitude < tolerance;
 }

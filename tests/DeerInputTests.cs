@@ -18,8 +18,8 @@ public class DeerInputTests : HostTest
         CityScene.Parts s = Scene();
         DeeeerManager d = s.Deer;
 
-        Press("Human");
-        Press("Attack");
+        Hold("Human");
+        Hold("Attack");
         Assert.Equal(DSTATE.Human, State);
         Assert.True(d.Animator_Human.GetBool("IsAttacking"));
         Release("Attack");
@@ -28,18 +28,18 @@ public class DeerInputTests : HostTest
         Release("Human");
         Assert.Equal(DSTATE.Normal, State);
 
-        Press("Attack", 2);
+        Hold("Attack", 2);
         Assert.True(d.Animator_Normal.GetBool("IsAttacking"));
         Assert.Equal(90f, s.Enemy.HP);
         Release("Attack");
-        Press("Neck");
+        Hold("Neck");
         Assert.Equal(DSTATE.Ragdoll, State);
         Release("Neck");
-        Press("Jump");
+        Hold("Jump");
         Assert.Equal(DSTATE.Normal, State);
         Release("Jump");
 
-        Press("Mount");
+        Hold("Mount");
         Assert.Equal(DSTATE.Ride, State);
         EngineHost.HoldKey(KeyCode.W);
         Assert.True(CityHost.StepUntil(() => DeeeerManager.DPosition.z > 1, 60));
@@ -52,25 +52,25 @@ public class DeerInputTests : HostTest
     {
         CityScene.Parts s = Scene(1);
         // The opening cutscene takes every button; Menu skips it.
-        Press("Human");
+        Hold("Human");
         Assert.Equal(DSTATE.Normal, State);
         Release("Human");
-        Press("Menu");
+        Hold("Menu");
         Release("Menu", 120);
         Assert.False(CityTimelineManager.Instance.IsTimelinePlaying());
 
         // Releases still count in the menu; the pause takes the rest.
-        Press("Human");
-        Press("Menu");
+        Hold("Human");
+        Hold("Menu");
         Assert.True(MenuManager.IsOpen);
         Assert.Equal(0, TimeScaleManager.TimeScale);
         Release("Menu", 10);
         Release("Human");
         Assert.Equal(DSTATE.Normal, State);
-        Press("Human");
+        Hold("Human");
         Assert.Equal(DSTATE.Normal, State);
         Release("Human");
-        Press("Menu");
+        Hold("Menu");
         Assert.False(MenuManager.IsOpen);
         Release("Menu", 10);
 
@@ -82,7 +82,7 @@ public class DeerInputTests : HostTest
         settings.SetActive(true);
         EngineHost.Step();
         panel.SetActive(true);
-        Press("Menu");
+        Hold("Menu");
         Assert.False(SettingsGUIManager.IsOpen || MenuManager.IsOpen);
         Release("Menu");
 
@@ -92,14 +92,14 @@ public class DeerInputTests : HostTest
         Assert.Equal(Vector2.zero, DeeeerManager.MoveInput);
         s.Deer.SetStartPosition();
         Assert.Equal((DSTATE.Normal, 0f), (State, s.Status.DeerHP));
-        Press("Human");
+        Hold("Human");
         Assert.Equal(DSTATE.Normal, State);
         bool debug = s.UI.DebugPanel.gameObject.activeSelf;
         EngineHost.HoldKey(KeyCode.F1);
         EngineHost.Step();
         Assert.NotEqual(debug, s.UI.DebugPanel.gameObject.activeSelf);
         EngineHost.SetResource("Prefabs/Load Canvas", CityHost.Prefab("Load Canvas"));
-        Press("Menu");
+        Hold("Menu");
         Assert.Equal("Load Scene", SceneManager.GetSceneAt(SceneManager.sceneCount - 1).name);
     }
 

@@ -19,7 +19,7 @@ public class DisasterTests : HostTest
     static void Wave(int n)
     {
         EnemyDataScriptable data = ScriptableObjectManager.EnemyData;
-        data.EnemyList[0].EnemyPrefab = Make<Transform>("PolicePrefab", p => p.gameObject.AddComponent<EnemyController>()).gameObject;
+        data.EnemyList[0].EnemyPrefab = MenuHost.Make<Transform>("PolicePrefab", p => p.gameObject.AddComponent<EnemyController>()).gameObject;
         data.EnemySpawnList[1].EnemySpawnCountList.Add(new EnemySpawnCount { enemyType = EnemyType.Car_Panda, Count = n });
     }
 
@@ -50,7 +50,7 @@ public class DisasterTests : HostTest
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(new float[] { 10, -10, 10 }, SpawnedX);
         Assert.Equal(3, EnemyManager.Instance.EnemyCount);
-        NoErrors();
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -72,7 +72,7 @@ public class DisasterTests : HostTest
         thrill.AddThrill(1);
         EngineHost.Step(30);
         Assert.False(CityTimelineManager.Instance.IsTimelinePlaying());
-        NoErrors();
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -91,7 +91,7 @@ public class DisasterTests : HostTest
         EngineHost.Step();
         Assert.Equal(1f, Time.timeScale);
         Assert.False(CityTimelineManager.Instance.IsTimelinePlaying());
-        NoErrors();
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -120,7 +120,7 @@ public class DisasterTests : HostTest
         EngineHost.Step();
         Assert.Equal(100, enemies.DiedBodiesParent.childCount);
         Assert.True(first == null);
-        NoErrors();
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -142,7 +142,7 @@ public class DisasterTests : HostTest
         Assert.True(CanvasOn);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(1f, AudioListener.volume);
-        NoErrors();
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -151,7 +151,7 @@ public class DisasterTests : HostTest
         City();
         BGMManager.PlayBGM(DisasterLevel.D);
         var at = new Vector3(50, 0, 50);
-        DEnemyChecker checker = Make<DEnemyChecker>("EnemyChecker", c =>
+        DEnemyChecker checker = MenuHost.Make<DEnemyChecker>("EnemyChecker", c =>
         {
             c.transform.position = at;
             EngineHost.SetField(c, "waitTime", 10f);
@@ -182,11 +182,11 @@ public class DisasterTests : HostTest
         Assert.Equal("BGM_E", Bgm);
         Assert.Equal(0.5f, bgm.volume, 3);
         Assert.True(checker.RemainTime > 7);
-        NoErrors();
+        CityHost.NoErrors();
     }
 
     static EnemyCountChanger Field(DisasterLevel lv, EnemyType type) =>
-        Make<TMP_InputField>("Count", f =>
+        MenuHost.Make<TMP_InputField>("Count", f =>
         {
             var c = f.gameObject.AddComponent<EnemyCountChanger>();
             EngineHost.SetField(c, "disasterLevel", lv);
@@ -222,6 +222,6 @@ public class DisasterTests : HostTest
         EnemyEditorManager.Instance.Reset();
         Assert.Equal("7", Text(UIManager.Instance.EnemyEditorParent.GetComponentInChildren<EnemyCountChanger>()));
         Assert.Empty(ES3.Load(SaveKeyUtility.EnemyCountDictionary, new Dictionary<DisasterEnemyStruct, int> { { default, 1 } }));
-        NoErrors();
+        CityHost.NoErrors();
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -17,33 +16,19 @@ static class EnemyScene
         return city;
     }
 
-    /// <summary>An object with the component, its fields set by setup before it wakes.</summary>
-    public static T Make<T>(string name, Action<T> setup = null, Transform parent = null) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        go.SetActive(false);
-        T c = go.GetComponent<T>() ?? go.AddComponent<T>();
-        setup?.Invoke(c);
-        go.SetActive(true);
-        return c;
-    }
-
     /// <summary>An enemy of the type whose hitbox part has the given durability.</summary>
     public static EnemyHitBox Enemy(EnemyType type, float partDurability = 1, Vector3 position = default)
     {
-        var enemy = Make<EnemyController>("Enemy", e =>
+        var enemy = MenuHost.Make<EnemyController>("Enemy", e =>
         {
             e.enemyType = type;
             e.transform.position = position;
             EngineHost.SetField(e, "animator", e.gameObject.AddComponent<Animator>());
         });
-        return Make<EnemyHitBox>("HitBox", h =>
+        return MenuHost.Make<EnemyHitBox>("HitBox", h =>
         {
             h.gameObject.AddComponent<BoxCollider>();
             EngineHost.SetField(h, "Durability", partDurability);
         }, enemy.transform);
     }
-
-    public static void NoErrors() => Xunit.Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
 }

@@ -34,7 +34,7 @@ public class EnemyTests : HostTest
         Assert.Equal(0.8f, ThrillManager.Instance.CurrentThrill, 4);
         Assert.Equal(1f, InControl.InputManager.ActiveDevice.RightVibration);
         Assert.False(DamageManager.DamageFromDeer(part.transform, 20, 0, false));
-        NoErrors();
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -53,8 +53,8 @@ public class EnemyTests : HostTest
         enemy.GetDamage(50);
         Assert.Equal(60, enemy.HP);
 
-        var bossBar = Make<EnergyBar>("BossBar");
-        Make<BossHPManager>("BossHPManager", m =>
+        var bossBar = MenuHost.Make<EnergyBar>("BossBar");
+        MenuHost.Make<BossHPManager>("BossHPManager", m =>
         {
             EngineHost.SetField(m, "BossHPObject", bossBar.gameObject);
             EngineHost.SetField(m, "energyBar", bossBar);
@@ -69,15 +69,15 @@ public class EnemyTests : HostTest
         boss.GetDamage(100);
         Assert.False(bossBar.gameObject.activeSelf);
         Assert.Equal(0f, ThrillManager.Instance.CurrentThrill);
-        NoErrors();
+        CityHost.NoErrors();
     }
 
     // A puppet enemy whose agent sits on its FSM object, with its ragdoll's hips where it stands.
     static (EnemyController, Rigidbody hips, PuppetMaster) PuppetEnemy(Vector3 at, float waitToRevive)
     {
         EnemyController enemy = Enemy(EnemyType.Rabbit, 1, at).EnemyControllerScript;
-        var puppet = Make<PuppetMaster>("Puppet");
-        var hips = Make<Rigidbody>("Hips", r => { r.angularDrag = 0; r.transform.position = at; }, puppet.transform);
+        var puppet = MenuHost.Make<PuppetMaster>("Puppet");
+        var hips = MenuHost.Make<Rigidbody>("Hips", r => { r.angularDrag = 0; r.transform.position = at; }, puppet.transform);
         var fsm = enemy.gameObject.AddComponent<Arbor.ArborFSM>();
         enemy.gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>();
         enemy.gameObject.AddComponent<Arbor.AgentController>();
@@ -119,7 +119,7 @@ public class EnemyTests : HostTest
         Assert.False(enemy.Grabbed);
         enemy.Die();
         Assert.Contains("もう死んでいる", CityHost.Log(enemy.GetUp));
-        NoErrors();
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -130,7 +130,7 @@ public class EnemyTests : HostTest
         EnemyHitBox part = enemy.GetComponentInChildren<EnemyHitBox>();
         part.GetComponent<BoxCollider>().size = Vector3.one * 2;
         part.gameObject.AddComponent<EnemyBlowOff>();
-        var car = Make<CarPath>("Car", c =>
+        var car = MenuHost.Make<CarPath>("Car", c =>
         {
             c.transform.position = new Vector3(30, 0, 38);
             c.gameObject.AddComponent<BoxCollider>().isTrigger = true;
@@ -144,7 +144,7 @@ public class EnemyTests : HostTest
         EngineHost.Step();
         car.gameObject.SetActive(true);
         Assert.Contains("BlowOff無敵時間", CityHost.Log(() => EngineHost.Step(2)));
-        NoErrors();
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -164,7 +164,7 @@ public class EnemyTests : HostTest
         Assert.True(police == null);
         Assert.Equal(1.3f, city.Thrill.CurrentThrill, 4);
         Assert.Equal(1, EnemyManager.Instance.DiedBodiesParent.childCount);
-        NoErrors();
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -172,7 +172,7 @@ public class EnemyTests : HostTest
     {
         CityScene.Parts city = City();
         Vector3 deer = city.Hitbox.transform.position;
-        var baton = Make<EnemyHitCollider>("Baton", b =>
+        var baton = MenuHost.Make<EnemyHitCollider>("Baton", b =>
         {
             b.transform.position = deer;
             b.gameObject.AddComponent<BoxCollider>().isTrigger = true;
@@ -193,7 +193,7 @@ public class EnemyTests : HostTest
         baton.Enable();
         EngineHost.Step(2);
         Assert.Equal(80, city.Status.DeerHP);
-        NoErrors();
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -201,24 +201,24 @@ public class EnemyTests : HostTest
     {
         CityScene.Parts city = City();
         city.Car.transform.Find("RideTrigger").gameObject.SetActive(false);
-        Transform prefabs = Make<Transform>("Prefabs");
+        Transform prefabs = MenuHost.Make<Transform>("Prefabs");
         prefabs.gameObject.SetActive(false);
-        EngineHost.SetResource("Projectiles/AK47", Make<Projectile>("Bullet", null, prefabs).gameObject);
+        EngineHost.SetResource("Projectiles/AK47", MenuHost.Make<Projectile>("Bullet", null, prefabs).gameObject);
         ScriptableObjectManager.EffectData.EffectGunList.Add(new Effect_Gun
         {
-            FireFXPrefab = Make<ParticleSystem>("Flash", null, prefabs).gameObject,
-            ShellFXPrefab = Make<ParticleSystem>("Shell", null, prefabs).gameObject,
+            FireFXPrefab = MenuHost.Make<ParticleSystem>("Flash", null, prefabs).gameObject,
+            ShellFXPrefab = MenuHost.Make<ParticleSystem>("Shell", null, prefabs).gameObject,
             FireInterval = 0.5f,
         });
         Vector3 deer = city.Hitbox.transform.position;
-        Transform muzzle = Make<Transform>("Muzzle", m => m.position = deer + new Vector3(0, 0, -5));
-        Transform[] parents = { Make<Transform>("Gun0"), Make<Transform>("Gun1") };
-        LaserSight laser = Make<LaserSight>("Laser", l =>
+        Transform muzzle = MenuHost.Make<Transform>("Muzzle", m => m.position = deer + new Vector3(0, 0, -5));
+        Transform[] parents = { MenuHost.Make<Transform>("Gun0"), MenuHost.Make<Transform>("Gun1") };
+        LaserSight laser = MenuHost.Make<LaserSight>("Laser", l =>
         {
             l.startTransform = muzzle;
-            l.hitPointSphere = Make<Transform>("HitPoint");
+            l.hitPointSphere = MenuHost.Make<Transform>("HitPoint");
         });
-        Make<EnemyController>("Gunman", g =>
+        MenuHost.Make<EnemyController>("Gunman", g =>
         {
             var gun = g.gameObject.AddComponent<EnemyGun>();
             EngineHost.SetField(gun, "laserSight", laser);
@@ -237,15 +237,7 @@ public class EnemyTests : HostTest
         EngineHost.Step(90);
         Assert.False(laser.IsHit);
         Assert.Equal(new[] { 2, 1 }, shells.Select(s => s.particleCount));
-        NoErrors();
-    }
-
-    static void Press(KeyCode key)
-    {
-        EngineHost.HoldKey(key);
-        EngineHost.Step();
-        EngineHost.ReleaseKey(key);
-        EngineHost.Step();
+        CityHost.NoErrors();
     }
 
     [Fact]
@@ -253,7 +245,7 @@ public class EnemyTests : HostTest
     {
         CityScene.Parts city = City();
         Vector3 deer = city.Hitbox.transform.position;
-        Arbor.ArborFSM fsm = Make<Arbor.ArborFSM>("TVMan", c =>
+        Arbor.ArborFSM fsm = MenuHost.Make<Arbor.ArborFSM>("TVMan", c =>
         {
             c.tag = ConstantScriptable.Tag_Civil;
             c.transform.position = deer + new Vector3(-5, 0, 0);
@@ -265,7 +257,7 @@ public class EnemyTests : HostTest
             c.gameObject.AddComponent<EnemyCivil>();
         });
         var agent = fsm.GetComponent<EnemyAgentController>();
-        Make<DCivilChecker>("CivilRay", r =>
+        MenuHost.Make<DCivilChecker>("CivilRay", r =>
         {
             r.transform.SetPositionAndRotation(deer, Quaternion.Euler(0, -90, 0));
             EngineHost.SetField(r, "distance", 20f);
@@ -275,25 +267,25 @@ public class EnemyTests : HostTest
         Assert.True(ui.CivilPanel.gameObject.activeSelf && ui.CivilButtonsPanel.gameObject.activeSelf);
         Assert.True(ui.CivilDeerifyTexts[0].activeSelf);
 
-        Press(KeyCode.UpArrow);
+        MenuHost.Press(KeyCode.UpArrow);
         Assert.True(agent.IsFriend);
         Assert.Equal(AgentMode.Follow, agent.AgentMode);
         Assert.Equal("AgentTransition", fsm.currentState.name);
         Assert.True(ui.CivilDeerifyTexts[1].activeSelf && !ui.CivilDeerifyTexts[0].activeSelf);
-        Press(KeyCode.LeftArrow);
+        MenuHost.Press(KeyCode.LeftArrow);
         Assert.Equal(AgentMode.Dialogue_Greet, agent.AgentMode);
-        Press(KeyCode.RightArrow);
+        MenuHost.Press(KeyCode.RightArrow);
         Assert.Equal(AgentMode.Dialogue_Dance, agent.AgentMode);
-        Press(KeyCode.UpArrow);
+        MenuHost.Press(KeyCode.UpArrow);
         Assert.False(agent.IsFriend);
         Assert.Equal(AgentMode.Patrol, agent.AgentMode);
 
-        Press(KeyCode.UpArrow);
+        MenuHost.Press(KeyCode.UpArrow);
         EngineHost.Step(120);
         Assert.True(Vector3.Distance(fsm.transform.position, deer) < 3);
         fsm.transform.position += Vector3.up * 10;
         EngineHost.Step();
         Assert.False(ui.CivilPanel.gameObject.activeSelf);
-        NoErrors();
+        CityHost.NoErrors();
     }
 }

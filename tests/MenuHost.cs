@@ -1,18 +1,26 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Audio;
 
 /// <summary>
-/// What a scene holds for the menu, settings, flow and Othello tests, and the host's presses.
+/// What a scene holds for the menu, settings, flow and Othello tests, components any test makes, and the
+/// host's presses.
 /// </summary>
 static class MenuHost
 {
     /// <summary>A component on a new object, its serialized fields (name, value pairs) set before it wakes.</summary>
-    public static T Make<T>(params object[] fields) where T : Component
+    public static T Make<T>(params object[] fields) where T : Component =>
+        Make<T>(typeof(T).Name, component => CityScene.Set(component, fields));
+
+    /// <summary>A component on a new object of that name under the parent, set up by setup before it wakes.</summary>
+    public static T Make<T>(string name, Action<T> setup = null, Transform parent = null) where T : Component
     {
-        var go = new GameObject(typeof(T).Name);
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
         go.SetActive(false);
-        T component = CityScene.Set(go.AddComponent<T>(), fields);
+        T component = go.GetComponent<T>() ?? go.AddComponent<T>();
+        setup?.Invoke(component);
         go.SetActive(true);
         return component;
     }
@@ -55,11 +63,10 @@ static class MenuHost
         }
     }
 
+    /// <summary>The button held for a frame, then released for one.</summary>
     public static void Press(string button)
     {
-        EngineHost.HoldButton(button);
-        EngineHost.Step();
-        EngineHost.ReleaseButton(button);
-        EngineHost.Step();
+        DeerHost.Hold(button);
+        DeerHost.Release(button);
     }
 }

@@ -4,33 +4,17 @@ using MalbersAnimations.HAP;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static DeerHost;
 
 /// <summary>
-/// Riding jobs (JOBS.md C1–C3, C5, C6) on the city scene: boarding a parked car, driving and ramming,
+/// Riding jobs on the city scene: boarding a parked car, driving and ramming,
 /// creature mounts, the robot's HUD and the zebra, the segway.
 /// </summary>
 public class RidingTests : HostTest
 {
-    static CityScene.Parts Scene()
-    {
-        CityScene.Parts scene = CityScene.Build();
-        // The opening cutscene blocks input for its length.
-        EngineHost.Step(120);
-        return scene;
-    }
-
-    static void Press(string button)
-    {
-        EngineHost.HoldButton(button);
-        EngineHost.Step();
-        EngineHost.ReleaseButton(button);
-        EngineHost.Step();
-    }
-
     // The rideable prefab the parked car turns into, and where spawned vehicles go.
     static GameObject CarPrefab => SingletonSerializedMonoBehaviour<VehicleManager>.Instance.CityVehicleList[0];
     static Transform Vehicles => SingletonMonoBehaviour<SpawnParentManager>.Instance.Parent_Vehicles;
-    static DSTATE State => DeeeerManager.CurrentSTATEValue;
 
     static InputDevice Pad()
     {
@@ -38,10 +22,6 @@ public class RidingTests : HostTest
         InControl.InputManager.AttachDevice(pad);
         return pad;
     }
-
-    static void Near(float expected, float actual) => Assert.True(Mathf.Abs(expected - actual) < 1e-3f, expected + " expected, got " + actual);
-
-    static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 1e-3f, expected + " expected, got " + actual);
 
     static SkinnedMeshRenderer DeerMesh(CityScene.Parts s) => s.Deer.transform.Find("Deer/DeerMesh").GetComponent<SkinnedMeshRenderer>();
 
@@ -74,7 +54,7 @@ public class RidingTests : HostTest
         EngineHost.Step();
         door.localPosition = new Vector3(1, 0, 0);
 
-        Press("Mount");
+        MenuHost.Press("Mount");
 
         Assert.Equal(DSTATE.Ride, State);
         Assert.False(s.Car.gameObject.activeSelf);
@@ -83,10 +63,10 @@ public class RidingTests : HostTest
         Assert.True(car.GetComponent<DVehicle>().isRiding);
         Assert.False(car.Find("Meshes/Mesh0").gameObject.activeSelf);
         Assert.True(car.Find("Meshes/Mesh1").gameObject.activeSelf);
-        Near(car.Find("Seat").position + Vector3.up / 2, s.Deer.DRiderScript.transform.position);
+        CityHost.Near(car.Find("Seat").position + Vector3.up / 2, s.Deer.DRiderScript.transform.position);
         EngineHost.Step(60);
         // VehicleCamZs: 4 for Other.
-        Near(-4, s.Deer.transform.Find("CameraRig/CamPivot").localPosition.z);
+        CityHost.Near(-4, s.Deer.transform.Find("CameraRig/CamPivot").localPosition.z);
 
         // Driving 5 m ahead (20 m/s for a quarter second).
         EngineHost.HoldKey(KeyCode.W);
@@ -107,16 +87,16 @@ public class RidingTests : HostTest
         Vector3[] dented = car.Find("Meshes/Mesh1").GetComponent<MeshFilter>().mesh.vertices;
         Assert.True(dented[0].x < 0.9f);
 
-        Press("Mount");
+        MenuHost.Press("Mount");
 
         Assert.Equal(DSTATE.Normal, State);
         Assert.True(s.Car.gameObject.activeSelf);
         Assert.False(car.gameObject.activeSelf);
         Assert.False(car.GetComponent<DVehicle>().isRiding);
-        Near(pose + Vector3.up * 1000, car.position);
-        Near(pose, s.Car.transform.position);
+        CityHost.Near(pose + Vector3.up * 1000, car.position);
+        CityHost.Near(pose, s.Car.transform.position);
         Assert.Equal(dented, parkedMesh.mesh.vertices);
-        Near(Vector3.zero, door.localPosition);
+        CityHost.Near(Vector3.zero, door.localPosition);
         Assert.True(DeerMesh(s).enabled);
         Assert.Empty(EngineHost.Errors);
     }
@@ -129,13 +109,13 @@ public class RidingTests : HostTest
 
         s.Car.transform.position = new Vector3(50, 0, 0);
         EngineHost.Step();
-        Press("Mount");
+        MenuHost.Press("Mount");
         Assert.Equal(DSTATE.Normal, State);
 
         s.Car.transform.position = parked;
         EngineHost.Step();
         s.Head.ActivateRagDoll();
-        Press("Mount");
+        MenuHost.Press("Mount");
         Assert.Equal(DSTATE.Ragdoll, State);
         Assert.Equal(0, Vehicles.childCount);
 
@@ -144,7 +124,7 @@ public class RidingTests : HostTest
         EngineHost.HoldButton("Human");
         EngineHost.Step();
         Assert.Equal(DSTATE.Human, State);
-        Press("Mount");
+        MenuHost.Press("Mount");
         Assert.Equal(DSTATE.Ride, State);
         Assert.Equal(1, Vehicles.childCount);
         Assert.Empty(EngineHost.Errors);
@@ -166,7 +146,7 @@ public class RidingTests : HostTest
     {
         CityScene.Parts s = Scene();
         InputDevice pad = Pad();
-        Press("Mount");
+        MenuHost.Press("Mount");
         Transform car = Vehicles.GetChild(0);
         DHitColliderSpecial ram = car.GetComponent<DVehicle>().dHitColliderSpecial;
         // Half a stick: 10 m/s, not above half of full throttle (20); the ram stays off and passes the police car.
@@ -174,7 +154,7 @@ public class RidingTests : HostTest
         pad.LeftStick.Set(new Vector2(0, 0.5f));
         EngineHost.Step(30);
         Assert.False(ram.IsActive);
-        Near(0.5f / 20 + 0.01f, pad.LeftVibration);
+        CityHost.Near(0.5f / 20 + 0.01f, pad.LeftVibration);
         Assert.Equal(100, s.Enemy.HP);
 
         // Ahead again, short of the wall: the ram's one cooldown would skip a hit within 0.1 s of the wall's.
@@ -182,7 +162,7 @@ public class RidingTests : HostTest
         pad.LeftStick.Set(new Vector2(0, 1));
         EngineHost.Step(2);
         Assert.True(ram.IsActive);
-        Near(0.06f, pad.LeftVibration);
+        CityHost.Near(0.06f, pad.LeftVibration);
         Assert.True(CityHost.StepUntil(() => s.Enemy.HP < 100, 120));
         Assert.Equal(90, s.Enemy.HP);
 
@@ -225,13 +205,13 @@ public class RidingTests : HostTest
 
         horse.transform.position = new Vector3(0, 1, 0);
         EngineHost.Step();
-        Press("Mount");
+        MenuHost.Press("Mount");
         Assert.True(rider.IsRiding);
-        Press("Jump");
+        MenuHost.Press("Jump");
         Assert.True(horse.GetComponent<Animator>().GetBool("Jump"));
         // Nothing in the scripts sets Ride for a creature mount; the attack is routed only in Ride.
         s.Deer.CurrentSTATE.SetValueIfNotEqual(DSTATE.Ride);
-        Press("Attack");
+        MenuHost.Press("Attack");
         Assert.True(horse.GetComponent<Animator>().GetBool("Attack"));
 
         // Leaving the trigger while riding keeps the mount.
@@ -258,18 +238,18 @@ public class RidingTests : HostTest
         target.gameObject.AddComponent<RoboTargetRotate>();
         Camera.main.transform.rotation = Quaternion.Euler(0, 30, 0);
 
-        Press("Mount");
+        MenuHost.Press("Mount");
         Assert.True(target.gameObject.activeSelf);
         Assert.True(s.UI.RoboButton.gameObject.activeSelf);
 
         // A quarter stick: 5 m/s against maxSpeed 10.
         pad.LeftStick.Set(new Vector2(0, 0.25f));
         EngineHost.Step(10);
-        Near(0.5f, meter.fillAmount);
-        Near(Camera.main.transform.eulerAngles.y - 90 + 360, target.transform.eulerAngles.y);
+        CityHost.Near(0.5f, meter.fillAmount);
+        CityHost.Near(Camera.main.transform.eulerAngles.y - 90 + 360, target.transform.eulerAngles.y);
 
         pad.LeftStick.Set(Vector2.zero);
-        Press("Mount");
+        MenuHost.Press("Mount");
         Assert.False(target.gameObject.activeSelf);
         Assert.False(s.UI.RoboButton.gameObject.activeSelf);
         Assert.Empty(EngineHost.Errors);
@@ -286,10 +266,10 @@ public class RidingTests : HostTest
         Animator animator = skin.AddComponent<Animator>();
         EngineHost.SetField(skin.AddComponent<ZebraSkin>(), "animator", animator);
 
-        Press("Mount");
+        MenuHost.Press("Mount");
         Animator ridden = Vehicles.GetChild(0).GetComponentInChildren<Animator>();
         Assert.Equal(2f, ridden.speed);
-        Press("Mount");
+        MenuHost.Press("Mount");
         Assert.Equal(1f, ridden.speed);
         Assert.Empty(EngineHost.Errors);
     }
@@ -297,18 +277,18 @@ public class RidingTests : HostTest
     [Fact]
     public void SegwayTiresTurnWithTheAxesAndTheBodyLeans()
     {
-        var segway = new GameObject("Segway");
-        segway.SetActive(false);
-        var ride = segway.AddComponent<SegwayRide>();
-        GameObject Part(string name)
+        Transform left = null, right = null, body = null;
+        MenuHost.Make<SegwayRide>("Segway", ride =>
         {
-            var part = new GameObject(name);
-            part.transform.SetParent(segway.transform, false);
-            EngineHost.SetField(ride, name, part);
-            return part;
-        }
-        Transform left = Part("tire_l").transform, right = Part("tire_r").transform, body = Part("segwayBody").transform;
-        segway.SetActive(true);
+            Transform Part(string name)
+            {
+                var part = new GameObject(name);
+                part.transform.SetParent(ride.transform, false);
+                EngineHost.SetField(ride, name, part);
+                return part.transform;
+            }
+            (left, right, body) = (Part("tire_l"), Part("tire_r"), Part("segwayBody"));
+        });
 
         EngineHost.SetAxis("Vertical", 1);
         EngineHost.SetAxis("Horizontal", 0.5f);

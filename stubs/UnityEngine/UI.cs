@@ -67,44 +67,17 @@ namespace UnityEngine.UI
 
     public partial class Slider : Selectable
     {
-        public partial class SliderEvent : UnityEvent<float> { }
-
         private float m_Value;
-
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
         public float minValue { get; }
         public float maxValue { get; } = 1f;
 
-        // Clamped to minValue..maxValue; listeners hear only real changes.
-        public virtual float value { get => m_Value; set => Set(value); }
-
-        private void Set(float input)
-        {
-            float newValue = Mathf.Clamp(input, minValue, maxValue);
-            if (m_Value == newValue) return;
-            m_Value = newValue;
-            onValueChanged.Invoke(newValue);
-        }
+        // Clamped to minValue..maxValue.
+        public virtual float value { get => m_Value; set => m_Value = Mathf.Clamp(value, minValue, maxValue); }
     }
 
     public partial class Toggle : Selectable
     {
-        public partial class ToggleEvent : UnityEvent<bool> { }
-
-        private bool m_IsOn;
-
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-
-        public bool isOn
-        {
-            get => m_IsOn;
-            set
-            {
-                if (m_IsOn == value) return;
-                m_IsOn = value;
-                onValueChanged.Invoke(value);
-            }
-        }
+        public bool isOn { get; set; }
     }
 }

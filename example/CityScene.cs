@@ -20,10 +20,10 @@ using UnityEngine.UI.ProceduralImage;
 
 /// <summary>
 /// Builds in code what the city gameplay scene holds: the data assets, the managers, the UI canvas,
-/// the deer with all its parts, one police enemy in reach of the deer's attack, a parked car to ride
-/// and a wall to shoot the neck at. Every object is made inactive, its serialized fields are set
-/// the way the scene sets them, and then the objects are activated in order, so Awake runs as when
-/// the scene loads. Call again after EngineHost.Reset() for a fresh scene.
+/// the deer with all its parts, one police enemy in reach of the deer's attack, a parked car to ride,
+/// a wall to shoot the neck at and a deadly river. Every object is made inactive, its serialized
+/// fields are set the way the scene sets them, and then the objects are activated in order, so Awake
+/// runs as when the scene loads. Call again after EngineHost.Reset() for a fresh scene.
 /// </summary>
 public static class CityScene
 {
@@ -70,6 +70,24 @@ public static class CityScene
 
     static List<GameObject> roots;
     static Transform prefabs;
+
+    /// <summary>
+    /// Starts the player on the city, as the built game does: the startup methods find the manager
+    /// container's prefab, and each time the city loads it is built afresh and handed to loaded; the
+    /// Load Scene holds its loader.
+    /// </summary>
+    public static void Play(System.Action<Parts> loaded)
+    {
+        var assets = new GameObject("Assets");
+        assets.SetActive(false);
+        GameObject container = new GameObject("ManagerContainer (DontDestroy)");
+        container.transform.SetParent(assets.transform, false);
+        container.AddComponent<ManagerContainer>();
+        EngineHost.SetResource("Prefabs/ManagerContainer (DontDestroy)", container);
+        EngineHost.SetScene("Load Scene", () => new GameObject("Loader").AddComponent<SceneLoader>());
+        EngineHost.SetScene("City", () => loaded(Build()));
+        EngineHost.Start(typeof(SpawnManagerContainer).Assembly, "City");
+    }
 
     public static Parts Build()
     {
@@ -180,7 +198,9 @@ public static class CityScene
 
         GameObject zones = Root("ZoneManager");
         zones.AddComponent<ZoneManager>();
-        Set(zones.GetComponent<Zones>(), "CanUse_EnemyEditor", Child(zones, "CanUse_EnemyEditor"), "ZoneInfos", new Dictionary<ZoneType, Zones.ZoneInfo>
+        GameObject enemyEditor = Child(zones, "CanUse_EnemyEditor");
+        enemyEditor.SetActive(false);
+        Set(zones.GetComponent<Zones>(), "CanUse_EnemyEditor", enemyEditor, "ZoneInfos", new Dictionary<ZoneType, Zones.ZoneInfo>
         {
             { ZoneType.Other, new Zones.ZoneInfo { SceneName = "City", SpawnTransform = Child(zones, "Spawn_Other", 0, 1, 0).transform } },
             { ZoneType.Othello, new Zones.ZoneInfo { SceneName = "Othello", SpawnTransform = Child(zones, "Spawn_Othello", 30, 1, 0).transform } },
@@ -391,6 +411,12 @@ public static class CityScene
         p.Wall = Root("Wall");
         p.Wall.transform.position = new Vector3(0, 3, 12);
         Box(p.Wall, new Vector3(10, 6, 1), false);
+
+        // The river behind the deer, deadly to enter.
+        GameObject river = Root("River");
+        river.transform.position = new Vector3(0, 0, -8);
+        Box(river, new Vector3(40, 4, 4), true);
+        river.AddComponent<DeadCollider>();
     }
 
     // ---- the level's managers (their Start runs after the deer's) ----

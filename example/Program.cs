@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The host: builds the city scene and runs the engine's frame loop. Each line on standard input
+/// The host: starts the player on the city scene and runs the engine's frame loop. Each line on standard input
 /// names the keys and buttons held for the next 30 frames (half a second); an empty line holds
 /// nothing; "quit" or the end of input stops. After each line one status line is printed.
 /// "-- footik" runs the foot IK solver's example instead.
@@ -22,7 +22,8 @@ public static class Program
             return;
         }
 
-        CityScene.Parts scene = CityScene.Build();
+        CityScene.Parts scene = null;
+        CityScene.Play(parts => scene = parts);
         // The scene settles for two seconds: a first play's opening cutscene ends and the Menu
         // button starts to answer.
         EngineHost.Step(120);
@@ -76,6 +77,6 @@ public static class Program
 
     static string Status(CityScene.Parts scene)
     {
-        return FormattableString.Invariant($"[{Time.time:F1} s] state {DeeeerManager.CurrentSTATEValue}, position {DeeeerManager.DPosition}, money {scene.Money.Money}, clock {TimeManager.Hour:00}:{TimeManager.Minute:00}, time scale {Time.timeScale}, enemy HP {scene.Enemy.HP}");
+        return FormattableString.Invariant($"[{Time.time:F1} s] state {DeeeerManager.CurrentSTATEValue}, position {DeeeerManager.DPosition}, money {scene.Money.Money}, clock {TimeManager.Hour:00}:{TimeManager.Minute:00}, time scale {Time.timeScale}, listener volume {AudioListener.volume}, enemy HP {scene.Enemy.HP}");
     }
 }

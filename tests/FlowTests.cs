@@ -47,6 +47,22 @@ public class FlowTests : HostTest
         AudioListener.volume = 1;
     }
 
+    // G2: Menu after death reloads through the Load Scene, whose loader brings a fresh city, sound back on.
+    [Fact]
+    public void DeathThenMenuReloadsAFreshCityThroughTheLoader()
+    {
+        CityScene.Parts scene = null;
+        CityScene.Play(parts => scene = parts);
+        CityScene.Parts first = scene;
+        EngineHost.Step(120);
+        first.Status.KillDeer();
+        MenuHost.Press("Menu");
+        Assert.True(first.Deer == null && scene.Deer != null && Exists("ManagerContainer (DontDestroy)(Clone)"));
+        Assert.Equal((1, "City", 1f), (SceneManager.sceneCount, SceneManager.GetActiveScene().name, AudioListener.volume));
+        Assert.Equal(DSTATE.Normal, DeeeerManager.CurrentSTATEValue);
+        Assert.Empty(EngineHost.Errors);
+    }
+
     // G3: a minute without input loads the video; Menu in the video goes back to the city.
     [Fact]
     public void IdleMinuteLoadsTheVideoAndMenuThereReturns()

@@ -1,7 +1,10 @@
-// Stand-in for part of the Unity engine: UnityEngine.SceneManagement. Scenes hold no content here: loading
-// one in Single mode destroys every object not kept by DontDestroyOnLoad, then raises sceneLoaded.
+// Stand-in for part of the Unity engine: UnityEngine.SceneManagement. Scenes hold what the host builds for
+// them (EngineHost.SetScene), else nothing: loading one in Single mode destroys every object not kept by
+// DontDestroyOnLoad, builds the scene, then raises sceneLoaded.
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 
 namespace UnityEngine.SceneManagement
 {
@@ -15,7 +18,7 @@ namespace UnityEngine.SceneManagement
     public static partial class SceneManager
     {
         internal const string DefaultSceneName = "Main";
-        static readonly List<Scene> scenes = new List<Scene> { new Scene { name = DefaultSceneName } };
+        internal static readonly List<Scene> scenes = new List<Scene> { new Scene { name = DefaultSceneName } };
         static readonly List<(string, LoadSceneMode)> pending = new List<(string, LoadSceneMode)>();
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
@@ -42,23 +45,51 @@ namespace UnityEngine.SceneManagement
 
         static void Load(string sceneName, LoadSceneMode mode)
         {
-            var scene = new Scene { name = sceneName };
             if (mode == LoadSceneMode.Single)
             {
                 foreach (GameObject g in EngineHost.objects.ToArray())
                     if (!g.keepOnLoad && g.transform.parent == null) EngineHost.DestroyNow(g);
                 scenes.Clear();
             }
+            Open(sceneName, mode);
+        }
+
+        // The scene's objects wake before sceneLoaded is raised, as in Unity.
+        internal static void Open(string sceneName, LoadSceneMode mode)
+        {
+            var scene = new Scene { name = sceneName };
             scenes.Add(scene);
+            if (contents.TryGetValue(sceneName, out System.Action build)) build();
             sceneLoaded?.Invoke(scene, mode);
         }
+
+        internal static readonly Dictionary<string, System.Action> contents = new Dictionary<string, System.Action>();
 
         internal static void Reset()
         {
             scenes.Clear();
             scenes.Add(new Scene { name = DefaultSceneName });
             pending.Clear();
+            contents.Clear();
             sceneLoaded = null;
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    public static partial class EngineHost
+    {
+        /// <summary>What a scene holds: built each time a scene of that name loads, as its scene file would be.</summary>
+        public static void SetScene(string sceneName, System.Action build) => SceneManager.contents[sceneName] = build;
+
+        /// <summary>Starts the player as Unity does: the [RuntimeInitializeOnLoadMethod] methods, then the
+        /// first scene, which takes the place of the empty one the engine begins with.</summary>
+        public static void Start(Assembly assembly, string firstScene)
+        {
+            RunRuntimeInitializeMethods(assembly);
+            SceneManager.scenes.Clear();
+            SceneManager.Open(firstScene, LoadSceneMode.Single);
         }
     }
 }

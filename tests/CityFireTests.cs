@@ -12,7 +12,7 @@ public class CityFireTests : HostTest
     FireBuilding building;
 
     // One building at the origin, the firefighter at home, the fire prefab.
-    void FireScene(Vector3 home, params FireVictim[] victims)
+    void FireScene(Vector3 home)
     {
         GameObject fire = CityHost.Prefab("Fire");
         fire.AddComponent<Fire>();
@@ -21,7 +21,7 @@ public class CityFireTests : HostTest
         CityHost.Obj("Flame", default, fire.transform);
         building = CityHost.Add<FireBuilding>("Building");
         building.firePosition = building.transform;
-        building.victims = victims;
+        building.victims = new FireVictim[0];
         fighter = CityHost.Add<FireFighter>("FireFighter", home);
         fighter.gameObject.AddComponent<NavMeshAgent>();
         fighter.gameObject.AddComponent<AudioSource>();

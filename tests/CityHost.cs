@@ -19,14 +19,16 @@ static class CityHost
         Obj(name, position, parent).AddComponent<T>();
 
     /// <summary>An object kept out of the running scene, as a prefab asset is, until it is instantiated.</summary>
-    public static GameObject Prefab(string name)
+    public static GameObject Prefab(string name, params System.Type[] components)
     {
         if (!prefabs)
         {
             prefabs = new GameObject("Prefabs").transform;
             prefabs.gameObject.SetActive(false);
         }
-        return Obj(name, default, prefabs);
+        var prefab = new GameObject(name, components);
+        prefab.transform.SetParent(prefabs, false);
+        return prefab;
     }
 
     public static Camera MainCamera(Vector3 position = default)
@@ -43,7 +45,7 @@ static class CityHost
         Xunit.Assert.True(Vector3.Distance(expected, actual) < tolerance, $"Expected {expected}, got {actual}");
 
     public static void Near(Quaternion expected, Quaternion actual) =>
-        Xunit.Assert.True(expected == actual, $"Expected {expected.eulerAngles}, got {actual.eulerAngles}");
+        Xunit.Assert.True(Quaternion.Angle(expected, actual) < 0.01f, $"Expected {expected.eulerAngles}, got {actual.eulerAngles}");
 
     /// <summary>What the game logs while the action runs.</summary>
     public static string Log(System.Action action)

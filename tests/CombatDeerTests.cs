@@ -58,7 +58,7 @@ public class CombatDeerTests : HostTest
         T item = go.AddComponent<T>();
         item.IsEquipped = !onDeer;
 
-        GameObject pickup = CombatTests.Prefab(type + " pickup", typeof(Rigidbody));
+        GameObject pickup = CityHost.Prefab(type + " pickup", typeof(Rigidbody));
         pickup.GetComponent<Rigidbody>().isKinematic = true;
         GameObject trigger = new GameObject("EquipTrigger", typeof(BoxCollider), typeof(DEquipChanger));
         trigger.tag = "EquipTrigger";
@@ -82,9 +82,9 @@ public class CombatDeerTests : HostTest
     {
         foreach (GunType t in System.Enum.GetValues(typeof(GunType)))
         {
-            ScriptableObjectManager.EffectData.EffectGunList.Add(new Effect_Gun { FireFXPrefab = CombatTests.Prefab("Muzzle", typeof(ParticleSystem)),
-                ShellFXPrefab = CombatTests.Prefab("Shell", typeof(ParticleSystem)), FireSFX = new AudioClip { name = "Fire_" + t }, FireInterval = 0.1f });
-            EngineHost.SetResource("Projectiles/" + t, CombatTests.Prefab("Bullet", typeof(DefaultBullet)));
+            ScriptableObjectManager.EffectData.EffectGunList.Add(new Effect_Gun { FireFXPrefab = CityHost.Prefab("Muzzle", typeof(ParticleSystem)),
+                ShellFXPrefab = CityHost.Prefab("Shell", typeof(ParticleSystem)), FireSFX = new AudioClip { name = "Fire_" + t }, FireInterval = 0.1f });
+            EngineHost.SetResource("Projectiles/" + t, CityHost.Prefab("Bullet", typeof(DefaultBullet)));
         }
         DEquip_Gun gun = Wear<T>(type, onDeer);
         gun.gunType = gunType;
@@ -302,7 +302,7 @@ public class CombatDeerTests : HostTest
         go.SetActive(false);
         ItemDropManager drops = go.AddComponent<ItemDropManager>();
         EngineHost.SetField(drops, "DropEquipList", new[] { DEquipType.DesertEagle });
-        EngineHost.SetField(drops, "prefab_katana", CombatTests.Prefab("Katana pickup"));
+        EngineHost.SetField(drops, "prefab_katana", CityHost.Prefab("Katana pickup"));
         go.SetActive(true);
         System.Func<string, int> count = name => Object.FindObjectsOfType<Transform>().Count(t => t.name == name + "(Clone)");
 

@@ -1,4 +1,3 @@
-using System;
 using DG.Tweening;
 using UnityEngine;
 using Xunit;
@@ -9,16 +8,6 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class CombatTests : HostTest
 {
-    // A prefab: an active object kept under an inactive holder, so it runs nothing itself.
-    internal static GameObject Prefab(string name, params Type[] components)
-    {
-        GameObject holder = new GameObject("Prefab holder");
-        holder.SetActive(false);
-        GameObject prefab = new GameObject(name, components);
-        prefab.transform.SetParent(holder.transform);
-        return prefab;
-    }
-
     internal static T Box<T>(Vector3 position) where T : Component
     {
         GameObject go = new GameObject(typeof(T).Name, typeof(BoxCollider));
@@ -68,7 +57,7 @@ public class CombatTests : HostTest
     [Fact]
     public void HitEffectManagerPlaysPooledParticlesForTheirLength()
     {
-        HitEffectManager manager = MenuHost.Make<HitEffectManager>("particlePrefab", Prefab("Hit", typeof(ParticleSystem)), "objectPoolLength", 2);
+        HitEffectManager manager = MenuHost.Make<HitEffectManager>("particlePrefab", CityHost.Prefab("Hit", typeof(ParticleSystem)), "objectPoolLength", 2);
         GameObject go = manager.gameObject;
         EngineHost.Step();
 
@@ -94,7 +83,7 @@ public class CombatTests : HostTest
         PoolManager.Initialize();
         ProjectileManager.Initialize();
         ImpactManager.Initialize();
-        GameObject bullet = Prefab("Bullet", typeof(DefaultBullet));
+        GameObject bullet = CityHost.Prefab("Bullet", typeof(DefaultBullet));
         EngineHost.SetField(bullet.GetComponent<DefaultBullet>(), "speed", 60f);
         EngineHost.SetField(bullet.GetComponent<DefaultBullet>(), "impact", new ImpactData { prefab = impact });
         EngineHost.SetResource("Projectiles/" + gunType, bullet);
@@ -125,7 +114,7 @@ public class CombatTests : HostTest
     public void EnemyShotPassesTriggersPushesWhatItHitsAndSpawnsAPooledImpact()
     {
         Bullets(GunType.AK47, impact: "Impacts/Spark");
-        GameObject spark = Prefab("Spark");
+        GameObject spark = CityHost.Prefab("Spark");
         ParticleSystem sparkParticles = spark.AddComponent<ParticleSystem>();
         sparkParticles.duration = 0.1f;
         EngineHost.SetResource("Impacts/Spark", spark);

@@ -23,7 +23,10 @@ public class CityClockTests : HostTest
     public void ClockRunsAMinuteASecondFromEightAndCanBeSet()
     {
         TimeManager.ChangeTime(1, 0);
-        TimeManager clock = Clock();
+        int midnightCalls = 0;
+        var midnight = new Schedule { name = "Midnight" };
+        midnight.callMethod.AddListener(() => midnightCalls++);
+        TimeManager clock = Clock(midnight);
         EngineHost.Step();
         Assert.Equal("08:00", clock.timeDisplay.text);
         Assert.Equal(33.33f, TimeManager.DayProgress, 2);
@@ -35,6 +38,12 @@ public class CityClockTests : HostTest
         Assert.Equal(33300f / 864f, TimeManager.DayProgress, 3);
         TimeManager.ChangeTime(9, 0);
         Assert.Equal(32400f / 864f, TimeManager.DayProgress, 3);
+
+        // The clock wraps at midnight, so the next day's schedules fire again.
+        TimeManager.ChangeTime(23, 59);
+        EngineHost.Step(61);
+        Assert.Equal(("00:00", 1), (clock.timeDisplay.text, midnightCalls));
+        Assert.Equal(1f / 864f, TimeManager.DayProgress, 3);
 
         GameObject second = Clock().gameObject;
         EngineHost.Step();
@@ -95,7 +104,7 @@ public class CityClockTests : HostTest
     [Fact]
     public void TimeStatesStartAndFollowEachOtherAndCharacterStatesAreSorted()
     {
-        Assert.Equal(new[] { 7f, 12f, 13f, 16f, 1080f },
+        Assert.Equal(new[] { 7f, 12f, 13f, 16f, 18f },
             new[] { TimeState.Morning, TimeState.Noon, TimeState.AfterNoon, TimeState.AfterSchool, TimeState.Night }
                 .Select(s => s.StartTime()));
         Assert.Equal(TimeState.Noon, TimeState.Morning.NextState());

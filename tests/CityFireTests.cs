@@ -157,6 +157,8 @@ public class CityFireTests : HostTest
     [InlineData(80, 6)]
     public void RatingFallsInItsBandAndShowsLoveOrTrouble(int delta, int rank)
     {
+        // A saved rating is loaded when the manager wakes.
+        ES3.Save(SaveKey.PopulationRating, new System.Collections.Generic.Dictionary<NPCType, int> { [NPCType.Animal] = 9 });
         EmotionScene();
         NPCRoot npc = Npc("Npc", Vector3.zero);
         EngineHost.Step();
@@ -164,6 +166,7 @@ public class CityFireTests : HostTest
         Assert.Equal((PopularRatingManager.PopularRank)rank, PopularRatingManager.Instance.Rank(NPCType.Human));
         Assert.Equal(delta > 0 ? "Love(Clone)" : "Trouble(Clone)", npc.head.GetChild(0).name);
         Assert.Equal(PopularRatingManager.PopularRank.Normal, PopularRatingManager.Instance.Rank(NPCType.Animal));
+        Assert.Equal(9, PopularRatingManager.Instance.Rating(NPCType.Animal));
     }
 
     [Fact]

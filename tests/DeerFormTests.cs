@@ -121,6 +121,7 @@ public class DeerFormTests : HostTest
         EngineHost.Step(120);
         HeadController head = s.Head;
         Transform headBone = Part(s.Deer, "Head").transform, neck = Part(s.Deer, "Neck").transform;
+        MeshRenderer rope = Part<MeshRenderer>(s.Deer, "DeerHook");
 
         // Nothing aimed at: no mark, no shot.
         s.Wall.SetActive(false);
@@ -144,6 +145,7 @@ public class DeerFormTests : HostTest
 
         EngineHost.Step(120);
         Assert.InRange(headBone.GetComponent<SpringJoint>().spring, 2150f, 2250f);
+        Assert.True(rope.enabled);
         Release("Neck");
         Assert.True(!head.IsStuck && headBone.parent == neck);
         CityHost.Near(new Vector3(0, 0, 6.237f), neck.localEulerAngles);
@@ -154,7 +156,10 @@ public class DeerFormTests : HostTest
         // The wall going away lets the antlers go.
         Release("Jump");
         Hold("Neck");
-        Assert.True(CityHost.StepUntil(() => head.IsStuck, 30));
+        // The rope shown for this shot stays until the antlers let go.
+        Assert.True(CityHost.StepUntil(() => head.IsStuck || !rope.enabled, 30) && rope.enabled);
+        EngineHost.Step(60);
+        Assert.True(rope.enabled);
         s.Wall.SetActive(false);
         EngineHost.Step();
         Assert.False(head.IsStuck);

@@ -28,6 +28,10 @@ public class DisasterTests : HostTest
     {
         City();
         Wave(3);
+        // A rabbit in the wave is not police, so it is not counted.
+        EnemyDataScriptable data = ScriptableObjectManager.EnemyData;
+        data.EnemyList[1].EnemyPrefab = data.EnemyList[0].EnemyPrefab;
+        data.EnemySpawnList[1].EnemySpawnCountList.Add(new EnemySpawnCount { enemyType = EnemyType.Rabbit, Count = 1 });
         ThrillManager thrill = ThrillManager.Instance;
         thrill.CurrentThrill = 9;
         thrill.AddThrill(2.3f);
@@ -48,8 +52,13 @@ public class DisasterTests : HostTest
         EngineHost.Step(10);
         Assert.True(CanvasOn);
         Assert.Equal(1f, Time.timeScale);
-        Assert.Equal(new float[] { 10, -10, 10 }, SpawnedX);
+        Assert.Equal(new float[] { 10, -10, 10, 10 }, SpawnedX);
         Assert.Equal(3, EnemyManager.Instance.EnemyCount);
+
+        // Playing the same cutscene again spawns the wave once more.
+        CityTimelineManager.Instance.PlayTimeline(DisasterLevel.D);
+        EngineHost.Step(120);
+        Assert.Equal(8, SpawnedX.Length);
         CityHost.NoErrors();
     }
 
@@ -111,7 +120,7 @@ public class DisasterTests : HostTest
         enemies.EnemyDied(EnemyType.Car_Panda);
         Assert.Equal(0, enemies.EnemyCount);
         Assert.True(enemies.ExtinctionAnimator.GetBool("Start"));
-        Assert.Equal("0:01:5", enemies.ExtinctTime.text);
+        Assert.Equal("0:01:05", enemies.ExtinctTime.text);
         Assert.Equal("BGM_E", Bgm);
 
         GameObject first = new GameObject("Body0");

@@ -27,6 +27,7 @@ public class MenuTests : HostTest
         SelectableButtonParent parent = MenuHost.Panel(buttons);
         EngineHost.Step();
         parent.SetActive(true);
+        parent.SetActive(true); // opening again registers the buttons once
         Assert.Equal(new[] { true, false, false }, marks.Select(m => m.activeSelf));
 
         MenuHost.Press(KeyCode.DownArrow, 2);

@@ -31,7 +31,7 @@ public class PropsTests : HostTest
         CityScene.Set(On<CenterOfMass>(center), "forceUp", 10f);
         var rocketForce = On<RocketForce>(rocket);
         rocketForce.partcile = CityHost.Add<ParticleSystem>("Flame");
-        rocketForce.puppetMaster = CityHost.Add<PuppetMaster>("Puppet");
+        rocket.transform.parent = CityHost.Add<PuppetMaster>("Puppet").transform;
         rocketForce.head = CityHost.Obj("Head", new Vector3(30, 1, 0)).transform;
         fast.velocity = new Vector3(0, 0, 150);
         CityScene.Set(CityHost.Add<SpeedLimitter>("Limiter"), "RigidbodyList", new[] { fast });
@@ -102,8 +102,10 @@ public class PropsTests : HostTest
         EngineHost.MousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         var fly = CityHost.Add<Animator>("Bird");
         fly.gameObject.AddComponent<Fly>();
+        CityHost.Add<Testes>("Testes");
 
-        EngineHost.Step(1, 0.02f);
+        Assert.Contains("Name:Main Camera", CityHost.Log(() => EngineHost.Step(1, 0.02f)));
+        CityHost.NoErrors();
         CityHost.Near(Quaternion.Euler(0, 6, 0), rotor.transform.rotation);
         CityHost.Near(Quaternion.Euler(3.6f, 3.6f, 3.6f), rod.transform.rotation);
         CityHost.Near(new Vector3(0.04f, 0, 0), forward.transform.position);
@@ -197,6 +199,13 @@ public class PropsTests : HostTest
         CityHost.Near(Quaternion.Euler(0, 120, -90), bone.localRotation);
         EngineHost.Step(42);
         CityHost.Near(Quaternion.Euler(0, 120, -90), bone.localRotation);
+        EngineHost.Step(48);
+        CityHost.Near(Quaternion.Euler(0, 0, -90), bone.localRotation);
+        // Staying past the delay keeps the door open until the walker leaves.
+        walker.position = Vector3.zero;
+        EngineHost.Step(120);
+        CityHost.Near(Quaternion.Euler(0, 120, -90), bone.localRotation);
+        walker.position = new Vector3(10, 0, 0);
         EngineHost.Step(48);
         CityHost.Near(Quaternion.Euler(0, 0, -90), bone.localRotation);
     }

@@ -124,9 +124,12 @@ public class RidingTests : HostTest
         EngineHost.HoldButton("Human");
         EngineHost.Step();
         Assert.Equal(DSTATE.Human, State);
+        // A car without a ram (the optional special hit collider) is ridden too.
+        CarPrefab.GetComponent<DVehicle>().dHitColliderSpecial = null;
         MenuHost.Press("Mount");
         Assert.Equal(DSTATE.Ride, State);
         Assert.Equal(1, Vehicles.childCount);
+        EngineHost.Step();
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -40,8 +40,7 @@ public class CityTimelineManager : SingletonSerializedMonoBehaviour<CityTimeline
 		currentTimeline = NormalPlayables [playableType];
 		currentTimeline.time = 0;
 		currentTimeline.Play ();
-		// A handler is added on every play and never removed, so replaying the same director calls
-		// its handler more than once.
+		// The handler removes itself when the director stops, so a replay calls it once.
 		currentTimeline.stopped += TimelinePlayed_Normal;
 	}
 
@@ -92,6 +91,7 @@ public class CityTimelineManager : SingletonSerializedMonoBehaviour<CityTimeline
 
 	void TimelinePlayed_Police (PlayableDirector playableDirector)
 	{
+		playableDirector.stopped -= TimelinePlayed_Police;
 		BGMManager.ResumeBGM ();
 		UIManager.Instance.transform.GetComponent<Canvas> ().enabled = true;
 		TimeScaleManager.ToOne ();
@@ -103,6 +103,7 @@ public class CityTimelineManager : SingletonSerializedMonoBehaviour<CityTimeline
 
 	void TimelinePlayed_Normal (PlayableDirector playableDirector)
 	{
+		playableDirector.stopped -= TimelinePlayed_Normal;
 		UIManager.Instance.transform.GetComponent<Canvas> ().enabled = true;
 		TimeScaleManager.ToOne ();
 		currentTimeline = null;

@@ -51,7 +51,7 @@ public class DVehicleController : UpdateFromEx
         float hitPower = (DeeeerManager.MoveInput.magnitude/20);
         DInputManager.Vibrate(hitPower+0.01f, 0.0f);
         // Input-based activation is overridden below when a SolidController exists.
-        dVehicle.dHitColliderSpecial.IsActive = hitPower>0;
+        if ( dVehicle.dHitColliderSpecial ) dVehicle.dHitColliderSpecial.IsActive = hitPower>0;
         if ( solidController )
         {
             // With a SolidController, hitting is live only above half of full-throttle velocity.

@@ -8,7 +8,7 @@ using UnityEngine;
 
 /// <summary>
 /// Any trigger entry swings the door bone to openAngle (120) around local Y. After closeDelay it
-/// closes if something has left meanwhile.
+/// closes once something has left.
 /// </summary>
 public class DoorOpener : UpdateFromEx
 {
@@ -37,6 +37,7 @@ public class DoorOpener : UpdateFromEx
     {
         // Real-time wait, unaffected by Time.timeScale.
         yield return new WaitForSecondsRealtime(closeDelay);
+        while (!isClosed) yield return null;
         if (isClosed)
         {
             doorBoneTra.transform.DOLocalRotate(new Vector3(0, 0, -90), openSpeed);

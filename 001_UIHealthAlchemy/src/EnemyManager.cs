@@ -66,9 +66,8 @@ public class EnemyManager : SingletonSerializedMonoBehaviour<EnemyManager>
 				Transform spawnTransform = EnemySpawnPositionList[spawnIndex % length];
 				
 				Instantiate(enemyPrefab, spawnTransform.position, spawnTransform.rotation).transform.parent = EnemyParent;
-				// The counter goes up for every spawned prefab, but EnemyDied lowers it only for
-				// police types.
-				EnemyCount++;
+				// Only police types are counted, as EnemyDied lowers the counter only for them.
+				if (IsPolice(enemyType)) EnemyCount++;
                 spawnIndex++;
 			}
 		}
@@ -98,8 +97,8 @@ public class EnemyManager : SingletonSerializedMonoBehaviour<EnemyManager>
         float time = Time.realtimeSinceStartup - extinctStartTime;
         System.DateTime t = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
         t = t.AddSeconds(time);
-        // Seconds are not zero-padded; 65 s shows as "0:01:5". Anything past 24 h wraps around.
-        return t.Hour + ":" + t.Minute.ToString("00") + ":" + t.Second;
+        // 65 s shows as "0:01:05". Anything past 24 h wraps around.
+        return t.Hour + ":" + t.Minute.ToString("00") + ":" + t.Second.ToString("00");
     }
 
 	public void EnemyDied(Transform target)

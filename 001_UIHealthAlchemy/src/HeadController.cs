@@ -299,6 +299,8 @@ public class HeadController : UpdateFromEx
 
     private float lastStuckTime;
 
+    private Coroutine ropeHideCoroutine;
+
 
 
     [HideInInspector]
@@ -621,6 +623,7 @@ public class HeadController : UpdateFromEx
 
 
 
+        Destroy(currentStuckPosiObj);
         currentStuckPosiObj = null;
 
 
@@ -782,8 +785,8 @@ public class HeadController : UpdateFromEx
 
 
 
-        // Once the head lands the rope is hidden again, after the meshWaitTime delay in ropeHide.
-        RopeActive(false);
+        // The rope stays shown while the head is stuck; updateInStuck resizes it every frame.
+        RopeActive(true, Vector3.Distance(headTransform.position, neckTransform.position));
 
 
 
@@ -834,6 +837,7 @@ public class HeadController : UpdateFromEx
 
 
 
+            if (ropeHideCoroutine != null) StopCoroutine(ropeHideCoroutine);
             deerHook.MeshShow();
 
 
@@ -846,7 +850,8 @@ public class HeadController : UpdateFromEx
 
         {
 
-            StartCoroutine(ropeHide());
+            if (ropeHideCoroutine != null) StopCoroutine(ropeHideCoroutine);
+            ropeHideCoroutine = StartCoroutine(ropeHide());
 
         }
 

@@ -40,6 +40,8 @@ public class PopularRatingManager : UpdateFromEx
         instance = this;
         if (!ES3.KeyExists(SaveKey.PopulationRating)) {
             ratingDict = new Dictionary<NPCType, int>();
+        } else {
+            ratingDict = ES3.Load<Dictionary<NPCType, int>>(SaveKey.PopulationRating);
         }
         
     }

@@ -13,7 +13,7 @@ public class RocketForce : UpdateFromEx
 	// Use this for initialization
 	void Start()
 	{
-        gameObject.GetComponentInParent<PuppetMaster>();
+        if (!puppetMaster) puppetMaster = gameObject.GetComponentInParent<PuppetMaster>();
     }
 	
 	/// <summary>

@@ -93,6 +93,8 @@ public class SelectableButtonParent : MonoBehaviour
                 SelectableButtonList.Add(item);
             }
         }
+        // Removed first, so opening again does not register the buttons twice.
+        ClearButtons();
         SelectableButtonManager.SetupButton(SelectableButtonList);
     }
     void ClearButtons()

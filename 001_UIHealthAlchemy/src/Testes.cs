@@ -5,12 +5,10 @@ public class Testes : UpdateFromEx
 {
     private void Start ()
     {
-       // Indexes three cameras directly; fewer than three tagged MainCamera throws
-       // IndexOutOfRange.
+       // Logs the name of every camera tagged MainCamera.
        GameObject[] cams = GameObject.FindGameObjectsWithTag("MainCamera");
-       Debug.Log("Name:" + cams[0].name);
-       Debug.Log("Name:" + cams[1].name);
-       Debug.Log("Name:" + cams[2].name);
+       foreach (GameObject cam in cams)
+           Debug.Log("Name:" + cam.name);
     }
     public override void UpdateMe()
     {

@@ -79,7 +79,8 @@ public class TimeManager : UpdateFromEx {
 
 	public override void UpdateMe()
 	{
-		counter += Time.deltaTime * timeScale;
+		// Wraps at midnight, so the next day's schedules fire again.
+		counter = (counter + Time.deltaTime * timeScale) % 86400;
 		currentTimeText = Hour.ToString("00") + ":" + Minute.ToString("00");
 		if (timeDisplay) {
 			timeDisplay.text = currentTimeText;

@@ -17,7 +17,7 @@ public static class TimeStateExtend {
         } else if (state == TimeState.AfterSchool) {
             time = 16;
         } else if (state == TimeState.Night) {
-            time = 18 * 60;
+            time = 18;
         }
         return time;
     }

@@ -71,6 +71,8 @@ namespace UnityEngine
             return co;
         }
 
+        public void StopCoroutine(Coroutine routine) => routine.done = true;
+
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in EngineHost.coroutines)

@@ -15,9 +15,8 @@ public class ControllerTypeUGUI : MonoBehaviour {
         {
             // Registers so the manager can call ChangeCTRL when the controller changes.
             InControl.SingletonMonoBehavior<ControllerManager>.Instance.ControllerTypeUGUIs.Add(this);
+            ChangeCTRL(InControl.SingletonMonoBehavior<ControllerManager>.Instance.CurrentCTRL);
         }
-
-        ChangeCTRL(InControl.SingletonMonoBehavior<ControllerManager>.Instance.CurrentCTRL);
     }
 
     void OnDisable()

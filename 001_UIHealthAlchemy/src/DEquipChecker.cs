@@ -109,10 +109,8 @@ public class DEquipChecker : UpdateFromExSerialized
     {
         if (other.tag == "EquipTrigger" && currentDEquipChanger != null)
         {
-            // This overwrites the stored pickup and then compares it with itself, so any
-            // EquipTrigger exit clears the current pickup.
+            // Only leaving the stored pickup's trigger clears it.
             var equipChanger = other.GetComponentInParent<DEquipChanger>();
-            currentDEquipChanger = equipChanger;
             if (currentDEquipChanger == equipChanger)
             {
                 currentDEquipChanger = null;

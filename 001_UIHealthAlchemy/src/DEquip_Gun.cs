@@ -84,7 +84,8 @@ public class DEquip_Gun : DEquipment
     public override void OnEquip()
     {
         base.OnEquip();
-        Setup();
+        // Built on the first equip only, so effects are not added again.
+        if (effect_Gun == null) Setup();
     }
 
     public override void OnUnequip()

@@ -76,10 +76,6 @@ public class DGrabChecker : UpdateFromExSerialized
             return;
         }
 
-        // Reset first so a target without a Grabbable script gets a zero anchor, not the previous
-        // target's Buffer.
-        joint.connectedAnchor = Vector3.zero;
-
         //持つことが可能かどうかをcheck
         Grabbable script = other.GetComponent<Grabbable>();
         if (script){
@@ -87,6 +83,12 @@ public class DGrabChecker : UpdateFromExSerialized
                 return;
             }
             joint.connectedAnchor = script.Buffer;
+        }
+        // A target without a Grabbable script gets a zero anchor, not the previous target's Buffer;
+        // a refusing one leaves the current target's anchor as it is.
+        else
+        {
+            joint.connectedAnchor = Vector3.zero;
         }
 
         //ボタン表示

@@ -51,6 +51,7 @@ public class DMountChecker : MonoBehaviour
             rider.MountTrigger = null;
             rider.Montura = null;
             montura.OnCanBeMounted.Invoke( false );
+            montura.NearbyRider = false;
         }
     }
 }

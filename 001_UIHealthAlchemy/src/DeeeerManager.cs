@@ -110,7 +110,7 @@ public class DeeeerManager : SingletonMonoBehaviour<DeeeerManager>
         CurrentSTATE.mChanged += StateChanged;
     }
 
-    void OnDisable()
+    void OnDestroy()
     {
         CurrentSTATE.mChanged -= StateChanged;
     }

@@ -29,16 +29,16 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager>
 		
 		if (effect != null && effect.ParticleObject != null)
 		{
-            GameObject efxObj = effect.ParticleObject;
-			Instantiate(efxObj, point, quaternion).transform.SetParent(Instance.transform);
-			// Emits on the prefab's ParticleSystem, not on the spawned copy.
+            GameObject efxObj = Instantiate(effect.ParticleObject, point, quaternion);
+			efxObj.transform.SetParent(Instance.transform);
+			// Emits one more particle on the spawned copy.
 			var ps = efxObj.GetComponent<ParticleSystem>();
 			if (ps)
 				ps.Emit(1);
 		}
 
-		// Read after the null check, so this line also runs when effect is null.
-		AudioClip audioClip = effect.SoundEffect;
+		// A null entry plays no sound.
+		AudioClip audioClip = effect?.SoundEffect;
 		if (audioClip)
 			SoundManager.PlaySound_PitchRandom(audioClip, 10f, point);
     }

@@ -18,7 +18,7 @@ public class EnemyBlowOff : UpdateFromEx
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.GetComponent<CarPath>())
+        if (enableBlowOff && other.gameObject.GetComponent<CarPath>())
         {
             blowOff(other.ClosestPoint(transform.position));
         }

@@ -325,7 +325,7 @@ public class EnemyController : UpdateFromEx
         Observable.Timer(TimeSpan.FromSeconds(waitToBlowOff)).Subscribe
         (
             _ => BlowOff(dir)
-        );
+        ).AddTo(this);
 
         // A waitToRevive of zero means the enemy never gets up by itself.
         if (waitToRevive > 0)
@@ -333,7 +333,7 @@ public class EnemyController : UpdateFromEx
             Observable.Timer(TimeSpan.FromSeconds(waitToRevive)).Subscribe
             (
             _ => GetUp()
-            );
+            ).AddTo(this);
         }
 
     }

@@ -88,14 +88,14 @@ public class HealthBarManager : SingletonMonoBehaviour<HealthBarManager>
 		    }
 		}
 
-                // When the pool is full, slot 0 is taken over; its old coroutine keeps running
-                // alongside the new one and also counts that slot down.
+                // When the pool is full, slot 0 is taken over and its running coroutine's timer
+                // restarted.
                 Debug.Log("HealthBarのプールサイズが足りていません");
                 EnergyBarToolkit.EnergyBarFollowObject follow2 = Instance.pool[0].transform.GetComponent<EnergyBarToolkit.EnergyBarFollowObject>();
                 Instance.pool[0].gameObject.SetActive(true);
                 follow2.followObject = target;
                 Instance.pool[0].SetValueCurrent(hp);
-                Instance.StartCoroutine(Instance.ReturnToPool(Instance.pool[0].gameObject, displayTime, 0, isEnemy));
+                Instance.displayTimeCounter[0] = displayTime;
                 Instance.currentDisplayTarget[0] = target;
     }
 

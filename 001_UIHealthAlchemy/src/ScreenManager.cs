@@ -52,8 +52,7 @@ public class ScreenManager : UpdateFromEx
         }
 
         var reso = ScriptableObjectManager.Constant.Resolutions[index];
-        // Uses the current full-screen state, not the fullScreen argument.
-        Resize(Screen.fullScreen, reso.x, reso.y);
+        Resize(fullScreen, reso.x, reso.y);
     }
 
     /// <summary>

@@ -89,10 +89,11 @@ public class SettingsManager : SingletonSerializedMonoBehaviour<SettingsManager>
     {
         //Language以外はリセット
         var i = DSettings.Language;
-        // The language is kept across a reset; the new object stays uninitialised, so the next
-        // load would take the system language again.
+        // The language is kept across a reset, and the new object is marked initialised so the next
+        // load keeps it instead of taking the system language.
         DSettings = new Settings();
         DSettings.Language = i;
+        DSettings.Inithialized = true;
         ApplySettings();
     }
 

@@ -8,8 +8,7 @@ public class StickInputManager : SingletonMonoBehavior<StickInputManager>
 {
     public static StickInputManager Initiate()
     {
-        // Creates the new object as a copy of an empty one and adds the component to that copy.
-        return Instantiate(new GameObject()).AddComponent<StickInputManager>();
+        return new GameObject().AddComponent<StickInputManager>();
     }
 
     public static bool IsPressed_LeftStick_Left

@@ -24,6 +24,8 @@ public class VehicleChanger : MonoBehaviour
         }
             // The enum value indexes the manager's list, so both must stay in the same order.
             GameObject vehiclePrefab = SingletonSerializedMonoBehaviour<VehicleManager>.Instance.CityVehicleList[(int)cityVehicleType];
+            // The vehicle left from an earlier ride is removed before a new one is made.
+            Destroy(newObj);
             newObj = Instantiate(vehiclePrefab, spawnPos.position, spawnPos.rotation);
         newObj.transform.parent = SingletonMonoBehaviour<SpawnParentManager>.Instance.Parent_Vehicles;
         if (!spawnPosition)

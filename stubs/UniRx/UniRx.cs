@@ -1,5 +1,6 @@
 // Stand-in for the UniRx asset: Observable.Timer, which fires once after that much game (scaled) time,
-// counted by a hidden dispatcher driven by the engine's frame loop.
+// counted by a hidden dispatcher driven by the engine's frame loop, and AddTo, which ties a subscription
+// to an object's lifetime.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -32,6 +33,24 @@ namespace UniRx
             public void OnNext(T value) => onNext(value);
             public void OnError(Exception error) => throw error;
             public void OnCompleted() { }
+        }
+    }
+
+    public static partial class DisposableExtensions
+    {
+        // Disposes the subscription when the component's object is destroyed.
+        public static T AddTo<T>(this T disposable, Component component) where T : IDisposable
+        {
+            var trigger = component.GetComponent<DestroyTrigger>() ?? component.gameObject.AddComponent<DestroyTrigger>();
+            trigger.disposables.Add(disposable);
+            return disposable;
+        }
+
+        internal class DestroyTrigger : MonoBehaviour
+        {
+            internal readonly List<IDisposable> disposables = new List<IDisposable>();
+
+            void OnDestroy() => disposables.ForEach(d => d.Dispose());
         }
     }
 

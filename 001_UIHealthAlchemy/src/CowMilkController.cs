@@ -35,7 +35,7 @@ public class CowMilkController : UpdateFromEx
                 isMilkActive = true;
                 // The randomizer is started but not stopped when spraying ends.
                 randomizer.Play();
-                dVehicle.dHitColliderSpecial.IsActive = true;
+                if (dVehicle.dHitColliderSpecial) dVehicle.dHitColliderSpecial.IsActive = true;
                 milk.Play();
             }
         }
@@ -45,7 +45,7 @@ public class CowMilkController : UpdateFromEx
             {
                 isMilkActive = false;
                 milk.Stop();
-                dVehicle.dHitColliderSpecial.IsActive = false;
+                if (dVehicle.dHitColliderSpecial) dVehicle.dHitColliderSpecial.IsActive = false;
             }
         }
   

@@ -587,6 +587,8 @@ public class HeadController : UpdateFromEx
 
         // The marker is parented to the hit object so the anchor moves with it. target must not be
         // null; the button path gets it only when IsStickable is true.
+        // A marker left by a shot released before it landed goes first.
+        Destroy(currentStuckPosiObj);
         currentStuckPosiObj = Instantiate(stuckPosiObj_original, stuckPosi, headTransform.rotation);
 
         currentStuckPosiObj.transform.parent = target.transform;

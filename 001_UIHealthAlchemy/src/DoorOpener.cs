@@ -38,10 +38,7 @@ public class DoorOpener : UpdateFromEx
         // Real-time wait, unaffected by Time.timeScale.
         yield return new WaitForSecondsRealtime(closeDelay);
         while (!isClosed) yield return null;
-        if (isClosed)
-        {
-            doorBoneTra.transform.DOLocalRotate(new Vector3(0, 0, -90), openSpeed);
-        }
+        doorBoneTra.transform.DOLocalRotate(new Vector3(0, 0, -90), openSpeed);
     }
 
     private void OnTriggerExit(Collider other)

@@ -100,8 +100,7 @@ public class DEquipChecker : UpdateFromExSerialized
 
         if (other.tag == "EquipTrigger")
         {
-            var equipChanger = other.GetComponent<DEquipChanger>();
-            currentDEquipChanger = equipChanger;
+            currentDEquipChanger = other.GetComponent<DEquipChanger>();
         }
     }
 
@@ -232,9 +231,9 @@ public class DEquipChecker : UpdateFromExSerialized
 
         var equipment = DEquipments[t].Equipment;
         equipment.OnUnequip();
-        var original = DEquipments[t].Prefab;
+        var prefab = DEquipments[t].Prefab;
         // A fresh pickup is spawned at the equipment's position from the stored prefab.
-        Instantiate(original, equipment.transform.position, original.transform.rotation);
+        Instantiate(prefab, equipment.transform.position, prefab.transform.rotation);
 
         if (CurrentEquipTypes.Count <= 0)
         {

@@ -54,18 +54,17 @@ public class DHitCollider : HitCollider
 
     void OnTriggerEnter(Collider other)
     {
-        if (!AttacedAlready(other)){
+        if (!AttackedAlready(other)){
             DamageManager.DamageFromDeer(other, dAttackType);
         }
     }
 
-    private bool AttacedAlready(Collider other)
+    private bool AttackedAlready(Collider other)
     {
         //敵のObjectHasHealthBar
         var enemyHealth = other.GetComponent<ObjectHasHealthBar>();
         if (enemyHealth){
-            var otherHitboxObj = other.gameObject;
-            if (!AttackedObjects.Contains(otherHitboxObj)){
+            if (!AttackedObjects.Contains(other.gameObject)){
                 AttackedObjects.Add(other.gameObject);
             }
             else{

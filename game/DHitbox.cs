@@ -139,8 +139,7 @@ public class DHitbox : UpdateFromEx
         // forward and negative to the left.
         var vec = col.ClosestPointOnBounds(from) - col.transform.position;
         var cross = Vector3.Cross(col.transform.forward, vec);
-        var angle = Vector3.Angle(col.transform.forward, vec) * (cross.y < 0 ? -1 : 1);
-        return angle;
+        return Vector3.Angle(col.transform.forward, vec) * (cross.y < 0 ? -1 : 1);
     }
     private int AngleToIndex(float angle)
     {

@@ -27,17 +27,17 @@ public static class DamageManager
 
         // The push runs from the deer toward the hit point, so knockback goes outward from the
         // deer.
-        Vector3 direcition = hitPosition - origin;
+        Vector3 direction = hitPosition - origin;
 
         // Effects, shake and knockback happen only when damage actually lands.
-        if (!DamageFromDeer(other.transform, (float)dAttack.Damage, dAttack.DamageInterval, dAttack.activateRagdoll))
+        if (!DamageFromDeer(other.transform, dAttack.Damage, dAttack.DamageInterval, dAttack.activateRagdoll))
             return false;
 
         if (dAttack.activateRagdoll)
         {
             VehicleActivateRigidbody(other.transform);
             // ブローオフ
-            BlowOff(other.transform, direcition);
+            BlowOff(other.transform, direction);
         }
 
         EffectManager.EffectPlay(dAttack.effectType, hitPosition);
@@ -105,8 +105,7 @@ public static class DamageManager
         // VelocityChange ignores mass, so light and heavy bodies get the same speed change; the
         // torque spins equally about all three axes.
         rig.AddForce(force * dir, ForceMode.VelocityChange);
-        Vector3 one3 = Vector3.one;
-        rig.AddTorque(force * one3, ForceMode.VelocityChange);
+        rig.AddTorque(force * Vector3.one, ForceMode.VelocityChange);
     }
 
     #endregion

@@ -45,8 +45,7 @@ public class EnemyHitCollider : HitCollider
 
     void OnTriggerEnter(Collider other)
     {
-        GameObject obj = other.gameObject;
-        if (AttackedObjects.Contains(obj))
+        if (AttackedObjects.Contains(other.gameObject))
         {
             return;
         }

@@ -7,7 +7,7 @@ public class ManagerContainer : SingletonMonoBehaviour<ManagerContainer>
         base.Awake();
         // A missing or different stored version erases all saved data and then stores the current
         // version.
-        if (ES3.Load(SaveKeyUtility.Version.ToString(), (int)0) == SaveKeyUtility.Version)
+        if (ES3.Load(SaveKeyUtility.Version.ToString(), 0) == SaveKeyUtility.Version)
         {
             print("バージョン一致");
         }

@@ -22,7 +22,7 @@ public class ScreenSizeUIText : UpdateFromEx
 
     public override void UpdateMe()
     {
-        float aspect = (float)Screen.width / (float)Screen.height;
+        float aspect = (float)Screen.width / Screen.height;
         // The first line is the window size and the second the display resolution, such as
         // "1280:720\n1920:1080".
         TEXT.text = Screen.width + ":" + Screen.height + "\n" +  Screen.currentResolution.width + ":" + Screen.currentResolution.height;

@@ -49,8 +49,7 @@ public class StepUp : UpdateFromEx
             {
                 // The target height is this object's Y plus up, not the character's own. A trigger
                 // at 1.0 tweens the character to 1.4 over 0.1 s.
-                var pos = up + transform.position.y;
-                tpe.transform.DOMoveY(pos, duration);
+                tpe.transform.DOMoveY(up + transform.position.y, duration);
                 remainingTime = waitTime;
             }
         }

@@ -21,8 +21,8 @@ public class ZoneManager : SingletonMonoBehaviour<ZoneManager>
                 return;
             }
             SingletonMonoBehaviour<ZoneManager>.Instance.currentZoneType = value;
-            // Zone value 0 hides the zone button; any other zone shows its image.
-            if ((int)value == 0)
+            // ZoneType.Other hides the zone button; any other zone shows its image.
+            if (value == ZoneType.Other)
             {
                 SingletonSerializedMonoBehaviour<UIManager>.Instance.ZoneButtonActive(false, value);
             }

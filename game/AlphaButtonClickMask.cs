@@ -16,7 +16,7 @@ public class AlphaButtonClickMask : MonoBehaviour, ICanvasRaycastFilter
 
         Texture2D sprtex = _image.sprite.texture;
         // True here means the texture can't be read, which is the case that logs the error.
-        bool isreadable = false;
+        bool isUnreadable = false;
         if (sprtex != null)
         {
             try
@@ -26,14 +26,14 @@ public class AlphaButtonClickMask : MonoBehaviour, ICanvasRaycastFilter
             catch (UnityException x)
             {
                 Debug.LogError(x.Message);
-                isreadable = true;
+                isUnreadable = true;
             }
         }
         else
         {
-            isreadable = true;
+            isUnreadable = true;
         }
-        if (isreadable)
+        if (isUnreadable)
         {
             Debug.LogError("This script need an Image with a readbale Texture2D to work.");
         }

@@ -15,11 +15,11 @@ public class AttackStateMachineBehaviour : StateMachineBehaviour
     {
         //アニメーターからFighterスクリプトを持ってくる
         //存在確認も
-        Fighter attack = animator.transform.GetComponent<Fighter>();
+        Fighter fighter = animator.transform.GetComponent<Fighter>();
         // The animator object may have no Fighter, so the call is skipped then.
-        if (attack)
+        if (fighter)
         {
-            attack.OnHitEventEnd();
+            fighter.OnHitEventEnd();
         }
     }
 }

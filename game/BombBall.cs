@@ -15,7 +15,7 @@ public class BombBall : UpdateFromEx
 
     private float upForce;
 
-    private bool bomed;
+    private bool bombed;
 
     public Text timerText;
     void Start()
@@ -25,7 +25,7 @@ public class BombBall : UpdateFromEx
     private void FixedUpdate()
     {
         timer -= Time.deltaTime;
-        if (bomed)
+        if (bombed)
         {
             return;
         }
@@ -34,7 +34,7 @@ public class BombBall : UpdateFromEx
             timerText.text = "0.00";
             // Destroy takes effect later, so another FixedUpdate can run before removal; this flag
             // stops a second explosion.
-            bomed = true;
+            bombed = true;
             Instantiate(explosion, transform.position, transform.rotation);
             for(int i = 0;i < bombPoint.Length; i++)
             {

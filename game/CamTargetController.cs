@@ -99,7 +99,7 @@ public class CamTargetController : UpdateFromEx
     {
         ChangeCamZ(camZ);
         // The tween starts from the current lens FOV and reaches fov after FOVChangeSpeed seconds.
-        DOTween.To(() => this.VCam.m_Lens.FieldOfView, num => VCam.m_Lens.FieldOfView = num, fov, FOVChangeSpeed);
+        DOTween.To(() => this.VCam.m_Lens.FieldOfView, value => VCam.m_Lens.FieldOfView = value, fov, FOVChangeSpeed);
     }
 
     /// <summary>

@@ -45,7 +45,7 @@ public class DAttack : UpdateFromEx
 
     public void GetButtonDown_Attack()
     {
-        lastAttackefTime = Time.time;
+        lastAttackTime = Time.time;
         InAttackCollider.enabled = true;
         // Only the deer form drives the IsAttacking bool here; the human form gets a one-shot
         // Attack call instead.
@@ -75,5 +75,5 @@ public class DAttack : UpdateFromEx
         }
     }
 
-    private float lastAttackefTime;
+    private float lastAttackTime;
 }

@@ -19,9 +19,9 @@ public class DGrabChecker : UpdateFromExSerialized
     {
         fullBody.enabled = false;
 
-        foreach (var key in GrabObjects){
-            if(key.Value){
-                key.Value.SetActive(false);
+        foreach (var pair in GrabObjects){
+            if(pair.Value){
+                pair.Value.SetActive(false);
             }
         }
     }
@@ -118,9 +118,9 @@ public class DGrabChecker : UpdateFromExSerialized
             CurrentGrabType = grabbable.GrabType;
 
             if (GrabObjects.ContainsKey(grabbable.GrabType)){
-                var obj = GrabObjects[grabbable.GrabType];
-                if (obj){
-                    obj.SetActive(true);
+                var grabObject = GrabObjects[grabbable.GrabType];
+                if (grabObject){
+                    grabObject.SetActive(true);
                 }
             }
         }
@@ -154,9 +154,9 @@ public class DGrabChecker : UpdateFromExSerialized
             // The prop to hide is found by CurrentGrabType, which Grab sets only when the held
             // body has a Grabbable.
             if (GrabObjects.ContainsKey(CurrentGrabType)){
-                var obj = GrabObjects[CurrentGrabType];
-                if (obj){
-                    obj.SetActive(false);
+                var grabObject = GrabObjects[CurrentGrabType];
+                if (grabObject){
+                    grabObject.SetActive(false);
                 }
             }
             CurrentGrabType = GrabType.Other;

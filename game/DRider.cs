@@ -6,8 +6,8 @@ using UnityEngine;
 
 public class DRider : UpdateFromEx
 {
-	private Transform characterRigidbody;
-	private Transform riderRigidbody;
+	private Transform characterTransform;
+	private Transform riderTransform;
 
 	[SerializeField]
 	public DVehicleChecker DVehicleCheckerScript;
@@ -29,8 +29,8 @@ public class DRider : UpdateFromEx
 	void Start()
 	{
 		rideUIPos_Original = SingletonSerializedMonoBehaviour<UIManager>.Instance.RideButton.transform.position;
-		characterRigidbody = SingletonMonoBehaviour<DeeeerManager>.Instance.HeadControllerScript.transform;
-		riderRigidbody = SingletonMonoBehaviour<DeeeerManager>.Instance.DRiderScript.transform;
+		characterTransform = SingletonMonoBehaviour<DeeeerManager>.Instance.HeadControllerScript.transform;
+		riderTransform = SingletonMonoBehaviour<DeeeerManager>.Instance.DRiderScript.transform;
 	}
 
 	public override void UpdateMe()

@@ -22,15 +22,15 @@ public class DestroyOnParticlesDone : MonoBehaviour {
     }
 
     void Update() {
-        bool alive = true;
+        bool finished = true;
         foreach (ParticleSystem system in systems) {
             if (system.IsAlive() || system.particleCount > 0) {
-                alive = false;
+                finished = false;
                 break;
             }
         }
 
-        if (alive) {
+        if (finished) {
             PoolManager.ReturnObjectToPool(prefab, this.gameObject);
         }
     }

@@ -8,7 +8,7 @@ using UnityEngine;
 public class Fire : UpdateFromEx
 {
     static float sizeupSpeed = 0.1f;
-    static float damegePerSecond = 10;
+    static float damagePerSecond = 10;
     static float maxSize = 10;
     float fireSize = 1;
     // Start is called before the first frame update
@@ -38,13 +38,13 @@ public class Fire : UpdateFromEx
         {
            // deltaTime scaling turns the per-second rate into per-frame damage, since this runs
            // every physics step.
-           h.GetDamage(damegePerSecond*Time.deltaTime);
+           h.GetDamage(damagePerSecond*Time.deltaTime);
            return;
         }
         var npc = other.transform.root.GetComponent<NPCRoot>();
         if (npc)
         {
-            npc.Damage(damegePerSecond*Time.deltaTime);
+            npc.Damage(damagePerSecond*Time.deltaTime);
             return;
         }
     }

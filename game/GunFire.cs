@@ -17,9 +17,9 @@ public class GunFire : UpdateFromEx {
     // Update is called once per frame
     public override void UpdateMe() {
         if (isFire && Time.time > nextTime) {
-            GameObject gameObject = Instantiate(bulletEffect, transform.position, Quaternion.identity);
+            GameObject bullet = Instantiate(bulletEffect, transform.position, Quaternion.identity);
             // The prefab needs a Rigidbody.
-            gameObject.GetComponent<Rigidbody>().AddForce(transform.forward * bulletSpeed);
+            bullet.GetComponent<Rigidbody>().AddForce(transform.forward * bulletSpeed);
             nextTime = Time.time  + fireInterval;
         }
 

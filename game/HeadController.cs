@@ -1021,7 +1021,7 @@ public class HeadController : UpdateFromEx
     /// <summary>
     /// Fetched lazily. Unity's null check fetches it again if the component was destroyed.
     /// </summary>
-    private Rigidbody PevilsRig
+    private Rigidbody PelvisRig
 
     {
 
@@ -1029,15 +1029,15 @@ public class HeadController : UpdateFromEx
 
         {
 
-            if (!pevilsRig)
+            if (!pelvisRig)
 
             {
 
-                pevilsRig = puppetPelvisTransform.GetComponent<Rigidbody>();
+                pelvisRig = puppetPelvisTransform.GetComponent<Rigidbody>();
 
             }
 
-            return pevilsRig;
+            return pelvisRig;
 
         }
 
@@ -1045,7 +1045,7 @@ public class HeadController : UpdateFromEx
 
 
 
-    Rigidbody pevilsRig;
+    Rigidbody pelvisRig;
 
 
 

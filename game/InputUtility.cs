@@ -25,9 +25,9 @@ public static class InputUtility
             }
             else
             {
-                var vector2 = (Vector2)ActiveDevice.RightStick;
+                var stick = (Vector2)ActiveDevice.RightStick;
                 // Stick Y is inverted to match the mouse axis direction.
-                return new Vector2( vector2.x, -vector2.y );
+                return new Vector2( stick.x, -stick.y );
             }
         }
     }

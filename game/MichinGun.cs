@@ -17,8 +17,8 @@ public class MichinGun : UpdateFromEx {
     // Update is called once per frame
     public override void UpdateMe() {
         if (isFire && Time.time > nextTime) {
-            GameObject gameObject = Instantiate(bulletEffect, transform.position, Quaternion.identity);
-            gameObject.GetComponent<Rigidbody>().AddForce(transform.forward * bulletSpeed);
+            GameObject bullet = Instantiate(bulletEffect, transform.position, Quaternion.identity);
+            bullet.GetComponent<Rigidbody>().AddForce(transform.forward * bulletSpeed);
             nextTime = Time.time  + fireInterval;
         }
 

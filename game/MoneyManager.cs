@@ -84,7 +84,7 @@ public class MoneyManager : UpdateFromEx
     /// <summary>
     /// 100円ずつお金を出す
     /// </summary>
-    public static void SpawnMoney(int price, Vector3 posiiton)
+    public static void SpawnMoney(int price, Vector3 position)
     {
         // Splits the price into pickups of at most 100; 250 gives 100, 100 and 50. A price of zero
         // or less spawns nothing.
@@ -96,7 +96,7 @@ public class MoneyManager : UpdateFromEx
 
             int p = i >= 100 ? 100 : i;
 
-            var money = Instantiate(instance.moneyPregab, posiiton + addPos, Quaternion.identity).GetComponent<Money>();
+            var money = Instantiate(instance.moneyPregab, position + addPos, Quaternion.identity).GetComponent<Money>();
                 
             money.price = p;
         }

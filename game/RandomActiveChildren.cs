@@ -9,15 +9,15 @@ public class RandomActiveChildren : UpdateFromEx
     }
 
     /// <summary>
-    /// Each child is hidden on its own with chance i percent. Range gives 0 to 99, so 0 hides none
-    /// and 100 hides all.
+    /// Each child is hidden on its own with chance hidePercent percent. Range gives 0 to 99, so 0
+    /// hides none and 100 hides all.
     /// </summary>
-    void InactiveChildren(int i)
+    void InactiveChildren(int hidePercent)
     {
         foreach (Transform child in transform)
         {
-            int index = Random.Range(0, 100);
-            if (index < i)
+            int roll = Random.Range(0, 100);
+            if (roll < hidePercent)
             {
                 child.gameObject.SetActive(false);
             }

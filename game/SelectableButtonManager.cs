@@ -97,10 +97,10 @@ public class SelectableButtonManager : SingletonMonoBehaviour<SelectableButtonMa
 
     public void Change(SelectableButton selectableButton)
     {
-        int num = SelectableButtonList.IndexOf(selectableButton);
-        if(num >= 0)
+        int index = SelectableButtonList.IndexOf(selectableButton);
+        if(index >= 0)
         {
-            Change(num);
+            Change(index);
         }
     }
 

@@ -115,46 +115,46 @@ public class SettingsGUIManager : SingletonSerializedMonoBehaviour<SettingsGUIMa
 
         foreach (SettingType type in System.Enum.GetValues(typeof(SettingType)))
         {
-            var value = SettingButtonDictionary[type];
+            var button = SettingButtonDictionary[type];
 
-            value.Setup(type);
+            button.Setup(type);
 
             switch (type)
             {
                 case SettingType.CameraSpeed:
-                    value.slider.value = settings.CameraSpeed;
+                    button.slider.value = settings.CameraSpeed;
                     break;
                 case SettingType.CameraInverse_X:
-                    value.toggle.isOn = settings.CameraInverse_X;
+                    button.toggle.isOn = settings.CameraInverse_X;
                     break;
                 case SettingType.CameraInverse_Y:
-                    value.toggle.isOn = settings.CameraInverse_Y;
+                    button.toggle.isOn = settings.CameraInverse_Y;
                     break;
                 case SettingType.Volume:
-                    value.slider.value = settings.Volume;
+                    button.slider.value = settings.Volume;
                     break;
                 case SettingType.Volume_BGM:
-                    value.slider.value = settings.Volume_BGM;
+                    button.slider.value = settings.Volume_BGM;
                     break;
                 case SettingType.Volume_SE:
-                    value.slider.value = settings.Volume_SE;
+                    button.slider.value = settings.Volume_SE;
                     break;
                 case SettingType.Language:
                     // The language number indexes the language list directly, so it must stay
                     // within that list.
-                    value.text.text = LanguageUtility.LanguageList[settings.Language];
+                    button.text.text = LanguageUtility.LanguageList[settings.Language];
                     break;
                 case SettingType.Vibration:
-                    value.toggle.isOn = settings.Vibration;
+                    button.toggle.isOn = settings.Vibration;
                     break;
                 case SettingType.ResolutionIndex:
-                    value.text.text = ScreenManager.ResolutionText(settings.ResoIndex);
+                    button.text.text = ScreenManager.ResolutionText(settings.ResoIndex);
                     break;
                 case SettingType.FullScreen:
-                    value.toggle.isOn = settings.FullScreen;
+                    button.toggle.isOn = settings.FullScreen;
                     break;
                 case SettingType.CameraDistance:
-                    value.slider.value = settings.CameraDistance;
+                    button.slider.value = settings.CameraDistance;
                     break;
             }
         }

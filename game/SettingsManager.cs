@@ -88,11 +88,11 @@ public class SettingsManager : SingletonSerializedMonoBehaviour<SettingsManager>
     public static void Reset()
     {
         //Language以外はリセット
-        var i = DSettings.Language;
+        var language = DSettings.Language;
         // The language is kept across a reset, and the new object is marked initialised so the next
         // load keeps it instead of taking the system language.
         DSettings = new Settings();
-        DSettings.Language = i;
+        DSettings.Language = language;
         DSettings.Inithialized = true;
         ApplySettings();
     }

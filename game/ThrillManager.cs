@@ -100,21 +100,21 @@ public class ThrillManager : SingletonMonoBehaviour<ThrillManager>
     }
 
     /// <summary>
-    /// Scans all but the last threshold; a becomes one past the highest threshold met. Example:
-    /// thresholds 10, 30, 60 with 35 thrill gives level 2.
+    /// Scans all but the last threshold; level becomes one past the highest threshold met.
+    /// Example: thresholds 10, 30, 60 with 35 thrill gives level 2.
     /// </summary>
     void DisasterLVUp()
     {
-        int a = 0;
+        int level = 0;
         for (int i = 0; i < NecessaryThrill.Length - 1; i++)
         {
             if (CurrentThrill >= NecessaryThrill[i])
             {
-                a = i + 1;
+                level = i + 1;
             }
         }
 
-        DisasterLevel toNext = (DisasterLevel)Enum.ToObject(typeof(DisasterLevel), a);
+        DisasterLevel toNext = (DisasterLevel)Enum.ToObject(typeof(DisasterLevel), level);
         SetDisasterLV(toNext);
     }
 

@@ -22,9 +22,9 @@ public class UFOBeam : UpdateFromEx
     //ビームが照射するシーケンス
     public void Beam()
     {
-        var seaquence = DOTween.Sequence();
+        var sequence = DOTween.Sequence();
         // Scale and move run together over 5 seconds, then reverse, forever.
-        seaquence.Append(transform.DOScale(beamScale, 5))
+        sequence.Append(transform.DOScale(beamScale, 5))
             .Join(transform.DOLocalMove(beamPos, 5))
             .SetLoops(-1, LoopType.Yoyo);
     }

@@ -95,7 +95,7 @@ public class UIManager : SingletonSerializedMonoBehaviour<UIManager>
         CivilPanel.gameObject.SetActive(false);
     }
 
-    void SetActive(bool acitive, List<UIAnimation> UIAnimations)
+    void SetActive(bool active, List<UIAnimation> UIAnimations)
     {
         foreach (var item in UIAnimations)
         {

@@ -34,7 +34,7 @@ public class ChairGamePlayer :  UpdateFromEx
             GetComponent<Animator>().SetBool("isRunning",true);
             // Speed defaults to -1, so this moves backward unless a positive speed is set.
             transform.Translate(Vector3.forward * speed * 3 * Time.deltaTime);
-            var nextRotation = Quaternion.LookRotation(new Vector3(chair.position.x, chair.position.y, chair.position.z) - transform.position);
+            var nextRotation = Quaternion.LookRotation(chair.position - transform.position);
             transform.rotation = Quaternion.Slerp(transform.rotation, nextRotation, Time.deltaTime * 10);
             
         }

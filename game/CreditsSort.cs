@@ -29,7 +29,7 @@ public class CreditsSort : MonoBehaviour
         {
             // Always reads index startIndex because each taken child is moved out, shifting the
             // next one down.
-            Transform target = targetParent.GetChild(startIndex); ;
+            Transform target = targetParent.GetChild(startIndex);
             targetList.Add(target);
             target.parent = tmpParent;
         }

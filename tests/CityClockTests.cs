@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>E4 the game clock and its schedules, E5 the sky and the night, E6 the time and state helpers.</summary>
+/// <summary>The game clock and its schedules, the sky and the night, the time and state helpers.</summary>
 public class CityClockTests : HostTest
 {
     internal static TimeManager Clock(params Schedule[] schedules)

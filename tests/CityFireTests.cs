@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
 
-/// <summary>E2 fires and the firefighter, E3 fire victims, the popularity rating and emotions, B9 feed.</summary>
+/// <summary>Fires and the firefighter, fire victims, the popularity rating and emotions, feed.</summary>
 public class CityFireTests : HostTest
 {
     FireFighter fighter;

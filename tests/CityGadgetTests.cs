@@ -5,8 +5,8 @@ using ThirdPersonEngineController;
 using UnityEngine;
 using Xunit;
 
-/// <summary>E7 the cow's milk, E8 the robot switches, E9 the neck rope, E10 step-up, E11 the UFO, E12 the
-/// developer boundary, E13 the animator state hooks.</summary>
+/// <summary>The cow's milk, the robot switches, the neck rope, step-up, the UFO, the
+/// developer boundary, the animator state hooks.</summary>
 public class CityGadgetTests : HostTest
 {
     static Rigidbody Body(string name, Vector3 position, Transform parent = null)

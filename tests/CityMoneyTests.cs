@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>E1: money pickups and the money display.</summary>
+/// <summary>Money pickups and the money display.</summary>
 public class CityMoneyTests : HostTest
 {
     [Fact]

@@ -3,7 +3,7 @@ using Xunit;
 using static DeerHost;
 
 /// <summary>
-/// The camera behind the deer (A11), the speed effects (A12) and ragdoll steering (A13) in the city scene.
+/// The camera behind the deer, the speed effects and ragdoll steering in the city scene.
 /// </summary>
 public class DeerCameraTests : HostTest
 {

@@ -5,8 +5,8 @@ using Xunit;
 using static DeerHost;
 
 /// <summary>
-/// The deer hurt in the city scene: enemy hits and death (A7), car knock-back (A8), the kill
-/// volume and the warp (A9), and the rules they rest on.
+/// The deer hurt in the city scene: enemy hits and death, car knock-back, the kill
+/// volume and the warp, and the rules they rest on.
 /// </summary>
 public class DeerDamageTests : HostTest
 {

@@ -7,8 +7,8 @@ using Xunit;
 using static DeerHost;
 
 /// <summary>
-/// The deer's forms in the city scene: human and photo (A1), the human body (A10), respawn (A2),
-/// the neck shot (A5) and the head's mapping weight (A6).
+/// The deer's forms in the city scene: human and photo, the human body, respawn,
+/// the neck shot and the head's mapping weight.
 /// </summary>
 public class DeerFormTests : HostTest
 {

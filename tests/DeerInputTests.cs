@@ -8,7 +8,7 @@ using static DeerHost;
 
 /// <summary>
 /// Input of the deer: DInputManager's routing and its order of checks, InputUtility's merge of
-/// keyboard, mouse and pad (A3), and the controller glyphs (A4).
+/// keyboard, mouse and pad, and the controller glyphs.
 /// </summary>
 public class DeerInputTests : HostTest
 {

@@ -6,8 +6,8 @@ using UnityEngine.UI;
 using Xunit;
 using static EnemyScene;
 
-/// <summary>Disaster levels: thrill and the police wave (D5), the police count (D6), event cutscenes (D7),
-/// the chase music (D8) and the enemy-count editor (D9).</summary>
+/// <summary>Disaster levels: thrill and the police wave, the police count, event cutscenes,
+/// the chase music and the enemy-count editor.</summary>
 public class DisasterTests : HostTest
 {
     static Image Front => Object.FindObjectsOfType<Image>().First(i => i.name == "DisasterLV_Front");

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static EnemyScene;
 
-/// <summary>Enemies: damage and death (D1), knock-down and get-up (D2), melee (D3) and gun (D4) attacks, civilians (D10).</summary>
+/// <summary>Enemies: damage and death, knock-down and get-up, melee and gun attacks, civilians.</summary>
 public class EnemyTests : HostTest
 {
     static EnergyBar Bar(GameObject target) =>

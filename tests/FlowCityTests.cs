@@ -4,7 +4,7 @@ using Xunit;
 
 public class FlowCityTests : HostTest
 {
-    // G4: standing in the Othello zone shows its button; leaving hides it; Mount goes to its scene,
+    // Standing in the Othello zone shows its button; leaving hides it; Mount goes to its scene,
     // and back in the city the deer starts at that zone's spawn point.
     [Fact]
     public void ZoneShowsItsButtonAndMountGoesThereAndBack()
@@ -45,7 +45,7 @@ public class FlowCityTests : HostTest
         Assert.Equal(ZoneType.Other, ES3.Load<ZoneType>(SaveKeyUtility.CurrentZoneType));
     }
 
-    // G5: the marker maps the deer's x and z onto the map and turns against the camera's yaw.
+    // The marker maps the deer's x and z onto the map and turns against the camera's yaw.
     [Fact]
     public void MapMarkerFollowsTheDeerAndTheCamera()
     {
@@ -64,7 +64,7 @@ public class FlowCityTests : HostTest
         Assert.Equal(270f, map.transform.localEulerAngles.z, 3);
     }
 
-    // G6: the five steps clear in order, each with its mark and sound; the last saves the flag, and
+    // The five steps clear in order, each with its mark and sound; the last saves the flag, and
     // the next start skips the tutorial.
     [Fact]
     public void TutorialStepsClearInOrderAndTheNextStartSkipsIt()

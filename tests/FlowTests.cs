@@ -9,7 +9,7 @@ public class FlowTests : HostTest
 {
     static bool Exists(string name) => Object.FindObjectsOfType<GameObject>().Any(g => g.name == name);
 
-    // G1: the container is spawned before the first scene; a save of another version is erased.
+    // The container is spawned before the first scene; a save of another version is erased.
     [Fact]
     public void StartupSpawnsTheContainerAndAnOldSaveIsErased()
     {
@@ -30,7 +30,7 @@ public class FlowTests : HostTest
         Assert.True(ES3.KeyExists("Old"));
     }
 
-    // G2: a scene change shows the load canvas, resets time and sound, and goes through "Load Scene".
+    // A scene change shows the load canvas, resets time and sound, and goes through "Load Scene".
     [Fact]
     public void SceneChangeGoesThroughTheLoadScene()
     {
@@ -47,7 +47,7 @@ public class FlowTests : HostTest
         AudioListener.volume = 1;
     }
 
-    // G2: Menu after death reloads through the Load Scene, whose loader brings a fresh city, sound back on.
+    // Menu after death reloads through the Load Scene, whose loader brings a fresh city, sound back on.
     [Fact]
     public void DeathThenMenuReloadsAFreshCityThroughTheLoader()
     {
@@ -63,7 +63,7 @@ public class FlowTests : HostTest
         Assert.Empty(EngineHost.Errors);
     }
 
-    // G3: a minute without input loads the video; Menu in the video goes back to the city.
+    // A minute without input loads the video; Menu in the video goes back to the city.
     [Fact]
     public void IdleMinuteLoadsTheVideoAndMenuThereReturns()
     {

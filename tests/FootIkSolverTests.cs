@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>FootIkSolver (H3), against the worked call of its notes: body at the origin, walking along +z.</summary>
+/// <summary>FootIkSolver, against the worked call of its notes: body at the origin, walking along +z.</summary>
 public class FootIkSolverTests : HostTest
 {
     static readonly Vector3 Forward = new Vector3(0f, 0f, 1f);

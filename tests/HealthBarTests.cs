@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>UIHealthAlchemy: the material bar (H1) and the personage demo (H2).</summary>
+/// <summary>UIHealthAlchemy: the material bar and the personage demo.</summary>
 public class HealthBarTests : HostTest
 {
     static RectTransform Node(string name, Transform parent)

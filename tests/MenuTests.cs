@@ -8,7 +8,7 @@ using Xunit;
 
 public class MenuTests : HostTest
 {
-    // F4: the cursor wraps both ways with sound 0, OK fires the button, closing unregisters.
+    // The cursor wraps both ways with sound 0, OK fires the button, closing unregisters.
     [Fact]
     public void CursorWrapsAndOkFiresTheSelectedButton()
     {
@@ -44,7 +44,7 @@ public class MenuTests : HostTest
         Assert.Equal((0f, false), (parent.GetComponent<CanvasGroup>().alpha, SelectableButtonManager.ExistButtons()));
     }
 
-    // F5: from the city scene the host plays, Menu pauses and resumes the game.
+    // From the city scene the host plays, Menu pauses and resumes the game.
     [Fact]
     public void MenuPausesAndResumesTheCity()
     {
@@ -62,7 +62,7 @@ public class MenuTests : HostTest
         Assert.Equal((1f, false, false), (Time.timeScale, MenuManager.IsOpen, Cursor.visible));
     }
 
-    // F6: the title panels swap, the version is shown, the credits keep their first and last.
+    // The title panels swap, the version is shown, the credits keep their first and last.
     [Fact]
     public void TitlePanelsSwapVersionShowsAndCreditsKeepTheirEnds()
     {
@@ -92,7 +92,7 @@ public class MenuTests : HostTest
         Assert.Equal((true, false), (title.IsOpen, delete.IsOpen));
     }
 
-    // F7: a click counts only on an opaque pixel; a scene with no EventSystem gets one.
+    // A click counts only on an opaque pixel; a scene with no EventSystem gets one.
     [Fact]
     public void ClicksPassOnOpaquePixelsAndAnEventSystemIsMadeOnce()
     {

@@ -26,7 +26,7 @@ public class OthelloTests : HostTest
         EngineHost.Step();
     }
 
-    // G7: rules, mode, the cursor plays a move, the Cow answers, Menu pauses.
+    // Rules, mode, the cursor plays a move, the Cow answers, Menu pauses.
     [Fact]
     public void CursorPlaysAMoveTheCowAnswersAndMenuPauses()
     {
@@ -49,7 +49,7 @@ public class OthelloTests : HostTest
         Assert.Equal((0f, true), (Time.timeScale, MenuManagerWithoutUIManager.IsOpen));
     }
 
-    // G7: an unclosed line is no move, a side with no move passes, and no moves at all ends the game.
+    // An unclosed line is no move, a side with no move passes, and no moves at all ends the game.
     [Fact]
     public void UnclosedLineIsNoMoveNoMovePassesAndNeitherEnds()
     {

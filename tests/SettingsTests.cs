@@ -14,7 +14,7 @@ public class SettingsTests : HostTest
 {
     static void Manager() => MenuHost.Make<SettingsManager>("source", MenuHost.Make<LanguageSource>());
 
-    // F2: with no save, the language comes from the system's.
+    // With no save, the language comes from the system's.
     [Theory]
     [InlineData(SystemLanguage.Japanese, 1)]
     [InlineData(SystemLanguage.ChineseTraditional, 2)]
@@ -29,7 +29,7 @@ public class SettingsTests : HostTest
         Assert.Equal(LanguageUtility.LanguageList[language], LocalizationManager.CurrentLanguage);
     }
 
-    // F2: saved settings are applied at start, and a resized window is set back to the preset.
+    // Saved settings are applied at start, and a resized window is set back to the preset.
     [Fact]
     public void SavedSettingsAreAppliedAndTheScreenKeepsThePreset()
     {
@@ -48,7 +48,7 @@ public class SettingsTests : HostTest
         AudioListener.volume = 1;
     }
 
-    // F2: the aspect stays within 1.6 to 16:9, and a window within the 1920x1080 monitor.
+    // The aspect stays within 1.6 to 16:9, and a window within the 1920x1080 monitor.
     [Theory]
     [InlineData(true, 2560, 1080, 1920, 1080)]
     [InlineData(true, 1280, 1024, 1280, 800)]
@@ -60,7 +60,7 @@ public class SettingsTests : HostTest
         Assert.Equal((expectedWidth, expectedHeight, fullScreen), (Screen.width, Screen.height, Screen.fullScreen));
     }
 
-    // F3: the row under the cursor reads the input; closing applies and saves.
+    // The row under the cursor reads the input; closing applies and saves.
     [Fact]
     public void PanelRowsChangeTheSettingsAndClosingSavesThem()
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 public class SoundTests : HostTest
 {
-    // F1: sounds by id, the mixer's volume mapping, the mute at time scale 0 and the scene-load silence.
+    // Sounds by id, the mixer's volume mapping, the mute at time scale 0 and the scene-load silence.
     [Fact]
     public void SoundsPlayByIdAndVolumesFollowSettingsPauseAndSceneLoads()
     {
